@@ -1,0 +1,3 @@
+namespace Ralnotec.ConcreteDLL.Utils
+{
+}
