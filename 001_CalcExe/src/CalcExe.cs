@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Ralnotec;
 using System.Xml;
-using static Ralnotec.CalcExeUI_Commands;
 
 namespace CalcExe
 {

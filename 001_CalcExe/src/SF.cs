@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Ralnotec;
-using EquationsForms;
 using System.Collections;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -277,7 +276,7 @@ namespace CalcExe
         /// Yields each item when the child is a list, otherwise the single child; a non-structure
         /// single child yields null.
         /// </summary>
-        public static IEnumerable<TStructure> GetItems(TMember Member, String ChildName)
+        public static IEnumerable<TStructure> GetItems(this TMember Member, String ChildName)
         {
             if (Member[ChildName] is IList)
             {

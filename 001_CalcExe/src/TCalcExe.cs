@@ -258,7 +258,7 @@ private void ProcessPriorityRequest(TRequest R)
                      return;
    case "FLUSHLOG"  :SendMessage(R.Session,"DONE"+SF.ParamsDelimiter+R.sID+SF.ParamsDelimiter+Program.GetReport(),false);
                      return;
-   case "EXIT"      :ApplicationExit();
+   case "EXIT"      :MainPanel.Invoke(new Action(ApplicationExit));
                      return;
   }
 
@@ -382,7 +382,7 @@ private void ProcessRequest(TRequest R)
                                }
                                finally
                                {
-                                if(TraceHolderEMD!=null) TraceHolderEMD.SaveToXML(CacheFile(R.Session.DataCache.DataCacheDir,R.Params[4]+".trace"));
+                                if(TraceHolderEMD!=null) TraceHolderEMD.SaveToXML(CacheFile(R.Session.DataCache.DataCacheDir,R.Params[5]+".trace"));
                                }
 
    case "GENERATEMFS"         :eTraceDetail TraceLevel_GenerateMFs=(eTraceDetail)Convert.ToInt32(R.Params[7]);

@@ -753,6 +753,46 @@ namespace CalcExe
             float Nz = Convert.ToSingle(Data.Substring(tt, Position - tt), System.Globalization.CultureInfo.InvariantCulture);
             return new TDeformation1D(ID, U, V, W, Fi, Ny, Nz);
         }
+
+        /// <summary>
+        /// Same record scheme as the 1D loader, with "Point" selecting the place. TDeformation2D
+        /// keeps only the ID, so the values of each record are skipped.
+        /// </summary>
+        private void LoadDeformations2D(String Data)
+        {
+            int Position = 1;
+            int PlaceID = -1, ID = 0;
+            int tt = 0;
+            while (Position < Data.Length)
+            {
+                int ttt = Position + 1;
+                while (Data[Position] != ' ') Position++;
+                string Key = Data.Substring(ttt, Position - ttt);
+                switch (Key)
+                {
+                    case "Point":
+                        Position += 5;
+                        tt = Position;
+                        while (Data[Position] != ' ') Position++;
+                        PlaceID = Convert.ToInt32(Data.Substring(tt, Position - tt));
+                        break;
+                    case "Deformations":
+                        Position += 5;
+                        tt = Position;
+                        while (Data[Position] != ' ') Position++;
+                        ID = Convert.ToInt32(Data.Substring(tt, Position - tt));
+                        Places[PlaceID].Deformations[ID] = new TDeformation2D(ID);
+                        break;
+                    default:
+                        if (Places[PlaceID].Deformations[ID].SubDefs == null)
+                            Places[PlaceID].Deformations[ID].SubDefs = new Dictionary<string, TDeformation>();
+                        Places[PlaceID].Deformations[ID].SubDefs[Key] = new TDeformation2D(ID);
+                        break;
+                }
+                while (Position < Data.Length && Data[Position] != ')') Position++;
+                while (Position < Data.Length && Data[Position] != ':') Position++;
+            }
+        }
         #endregion
 
         #endregion

@@ -20,29 +20,29 @@ namespace Parser
         
         /// <summary>
         /// Maps a declared type name, compared case-insensitively, to a return kind. "object" and
-        /// "object[]" both map to frtObject. An unlisted name throws.
+        /// "object[]" both map to Object. An unlisted name throws.
         /// </summary>
         public static eFunctionReturnType GetFunctionReturnType(TUserClass Class, string Type, string ID)
         {
             switch (Type.ToUpper())
             {
                 case "DOUBLE":
-                    return eFunctionReturnType.frtNumber;
+                    return eFunctionReturnType.Double;
                 case "STRING":
-                    return eFunctionReturnType.frtString;
+                    return eFunctionReturnType.String;
                 case "BOOL":
-                    return eFunctionReturnType.frtBoolean;
+                    return eFunctionReturnType.Bool;
                 case "OBJECT":
-                    return eFunctionReturnType.frtObject;
+                    return eFunctionReturnType.Object;
                 case "OBJECT[]":
-                    return eFunctionReturnType.frtObject;                    
+                    return eFunctionReturnType.Object;                    
                 case "VOID":
                     // A void method whose name equals the class name is treated as a constructor.
                     // With no class, every void is an ordinary method.
                     if (Class != null && ID == Class.Name)
-                        return eFunctionReturnType.frtConstructor;
+                        return eFunctionReturnType.Constructor;
                     else 
-                        return eFunctionReturnType.frtVoid;
+                        return eFunctionReturnType.Void;
             }
 
             throw new Exception("Unknown eFunctionReturnType \"" + Type.ToUpper() + "\" !");
@@ -64,16 +64,16 @@ namespace Parser
                     return new BookMark(CodeLine, Params[0].GetResult(null).ToString());
                 case "BREAK":
                     CheckParams(ID, Params, 0, 0);
-                    return new SetFlag(CodeLine, eInstFlag.iftBreak);
+                    return new SetFlag(CodeLine, eInstFlag.Break);
                 case "EXIT":
                     CheckParams(ID, Params, 0, 0);
-                    return new SetFlag(CodeLine, eInstFlag.iftExit);
+                    return new SetFlag(CodeLine, eInstFlag.Exit);
                 case "CONTINUE":
                     CheckParams(ID, Params, 0, 0);
-                    return new SetFlag(CodeLine, eInstFlag.iftContinue);
+                    return new SetFlag(CodeLine, eInstFlag.Next);
                 case "RESTART":
                     CheckParams(ID, Params, 0, 0);
-                    return new SetFlag(CodeLine, eInstFlag.iftForceRestart);
+                    return new SetFlag(CodeLine, eInstFlag.Restart);
                 case "LOADEXTERNCLC":
                     CheckParams(ID, Params, 1, 2);
                     // The path must be a string literal or a string join so it can be resolved
@@ -359,7 +359,7 @@ namespace Parser
         public static FunctionParamList GetSetterParam()
         {
             FunctionParamList FPL = new FunctionParamList();
-            FPL.Add(new FunctionParam(eOpType.otVariant, "value", false));
+            FPL.Add(new FunctionParam(eOpType.Undefined, "value", false));
             return FPL;
         }
 
@@ -548,16 +548,16 @@ namespace Parser
         }
 
         /// <summary>
-        /// Visitor callback. A bracket that is not dbNone becomes dbNeed when its direct parent has
-        /// equal or higher priority, is a division, or is an assignment. It always returns true so
-        /// the walk continues.
+        /// Visitor callback. A bracket that is not Always (kept as written) becomes Yes (drawn) when
+        /// its direct parent has equal or higher priority, is a division, or is an assignment. It
+        /// always returns true so the walk continues.
         /// </summary>
         private static bool ProcessBrackets(object Op, TStack<TOperation> Parents, params object[] ActionParams)
         {
             if (Op is Brackets)
             {
                 Brackets B = Op as Brackets;
-                if (B.DrawBracket != eDrawBracket.dbNone)
+                if (B.DrawBracket != eDrawBracket.Always)
                 {
                     // Stack item 1 is taken as the bracket's immediate parent.
                     TOperation Node = Parents.GetStackItem(1);                    
@@ -566,11 +566,11 @@ namespace Parser
                     {
                         TSDFExpression E = Node as TSDFExpression;
                         if (E.Priority >= B.Priority || E is Divide)
-                            B.DrawBracket = eDrawBracket.dbNeed;
+                            B.DrawBracket = eDrawBracket.Yes;
                     }
                     else if (Node is TAssignment)
                     {
-                        B.DrawBracket = eDrawBracket.dbNeed;
+                        B.DrawBracket = eDrawBracket.Yes;
                     }
                 }
             }

@@ -233,11 +233,11 @@ namespace Parser
     internal void CreateVariable(Ralnotec.TSDFExpression Left, Ralnotec.TSDFExpression Right)
     {
       if (Ralnotec.CF.IsNumericType(Right.ReturnType))
-        CreateVariable(Left, Ralnotec.eOpType.Double);
+        CreateVariable(Left, Ralnotec.eOpType.Numeric);
       else if (Ralnotec.CF.IsStringType(Right.ReturnType))
         CreateVariable(Left, Ralnotec.eOpType.String);
       else if (Right.ReturnType == typeof(Boolean))
-        CreateVariable(Left, Ralnotec.eOpType.Boolean);      
+        CreateVariable(Left, Ralnotec.eOpType.Bool);      
     }
 
     internal void CreateVariable(Ralnotec.TOperation Op, Ralnotec.eOpType VariableType)
@@ -249,7 +249,7 @@ namespace Parser
         {
           switch (VariableType)
           {
-            case Ralnotec.eOpType.Unknown:
+            case Ralnotec.eOpType.Undefined:
             case Ralnotec.eOpType.Array:
               break;
 
@@ -285,7 +285,7 @@ namespace Parser
         switch (Type.ToUpper())
         {
           case "DOUBLE":          
-            if (Prms != null || v_old == null || v_old.VariableType != Ralnotec.eOpType.Double)
+            if (Prms != null || v_old == null || v_old.VariableType != Ralnotec.eOpType.Numeric)
             {             
               if (Prms == null)              
                 V = new Ralnotec.TDouble(Name);              
@@ -310,12 +310,12 @@ namespace Parser
             break;
 
           case "BOOL":
-            if (v_old == null || v_old.VariableType != Ralnotec.eOpType.Boolean)
+            if (v_old == null || v_old.VariableType != Ralnotec.eOpType.Bool)
               V = new Ralnotec.TBoolean(Name);
             break;
 
           case "OBJECT":
-            if (v_old == null || (v_old.VariableType != Ralnotec.eOpType.Object && v_old.VariableType != Ralnotec.eOpType.Array && v_old.VariableType != Ralnotec.eOpType.StaticObject))
+            if (v_old == null || (v_old.VariableType != Ralnotec.eOpType.Object && v_old.VariableType != Ralnotec.eOpType.Array && v_old.VariableType != Ralnotec.eOpType.Struct))
               V = new Ralnotec.TObject(Name);
             break;
 
@@ -397,7 +397,7 @@ namespace Parser
 
     internal Ralnotec.ThisPointer GetThisPointer()
     {
-      return new Ralnotec.ThisPointer(Scope.UserClass != null ? Ralnotec.eScope.UserClass : Ralnotec.eScope.Global);
+      return new Ralnotec.ThisPointer(Scope.UserClass != null ? Ralnotec.eScope.Class : Ralnotec.eScope.Global);
     }
 
     internal void AddProperty(Ralnotec.TClass Class, Ralnotec.TProperty P)

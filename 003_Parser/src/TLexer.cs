@@ -79,20 +79,20 @@ namespace Parser
 
             // Multi-character operators map to parser token codes. Single characters are returned
             // as their char code.
-            TokenMap.Add("==", (int)Tokens.EQUALITY);
-            TokenMap.Add("!=", (int)Tokens.NEQUALITY);
+            TokenMap.Add("==", (int)Tokens.EE);
+            TokenMap.Add("!=", (int)Tokens.NE);
             TokenMap.Add("<=", (int)Tokens.LE);
             TokenMap.Add(">=", (int)Tokens.GE);
-            TokenMap.Add("&&", (int)Tokens.ANDAND);
-            TokenMap.Add("||", (int)Tokens.OROR);
+            TokenMap.Add("&&", (int)Tokens.AND);
+            TokenMap.Add("||", (int)Tokens.OR);
             TokenMap.Add("&|", (int)Tokens.ANDALTERNATIVE);
-            TokenMap.Add("++", (int)Tokens.PLUSPLUS);
-            TokenMap.Add("--", (int)Tokens.MINUSMINUS);
-            TokenMap.Add("+=", (int)Tokens.PLUSEQUAL);
-            TokenMap.Add("-=", (int)Tokens.MINUSEQUAL);
-            TokenMap.Add("*=", (int)Tokens.STAREQUAL);
-            TokenMap.Add("/=", (int)Tokens.SLASHEQUAL);
-            TokenMap.Add("=>", (int)Tokens.langle_LAMBDA_rangle);
+            TokenMap.Add("++", (int)Tokens.PP);
+            TokenMap.Add("--", (int)Tokens.MM);
+            TokenMap.Add("+=", (int)Tokens.PlusEq);
+            TokenMap.Add("-=", (int)Tokens.MinusEq);
+            TokenMap.Add("*=", (int)Tokens.MultiEq);
+            TokenMap.Add("/=", (int)Tokens.DivEq);
+            TokenMap.Add("=>", (int)Tokens.Lambda);
         }
 
 
@@ -144,7 +144,7 @@ namespace Parser
                                 TokenValue.D = val;
                             }
                         }
-                        return (char)Tokens.Val;
+                        return (char)Tokens.NUMBER;
 
                     case "STRING":
                         // Removes the surrounding quotes.

@@ -45,5 +45,7 @@ namespace Parser
     PP=8636,
     MM=8637,
     UMINUS=8638,
+    ANDALTERNATIVE=8639,
+    ParsingError=8640,
     };
 }

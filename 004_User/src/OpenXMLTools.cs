@@ -93,17 +93,19 @@ namespace User
                     case "<PAGE>":
                     case "<GENERAL.PAGE>":
                         // The field is computed by the word processor when it lays out or prints
-                        // the document, so the run holds no fixed number.
-                        R.Append(new SimpleField() { Instruction = " PAGE   \\* MERGEFORMAT " });
+                        // the document, so the run holds no fixed number. A run can hold a field
+                        // only as field characters around its code (a simple field is no run content).
+                        R.Append(new FieldChar() { FieldCharType = FieldCharValues.Begin }, new FieldCode(" PAGE   \\* MERGEFORMAT "), new FieldChar() { FieldCharType = FieldCharValues.End });
                         break;
 
                     case "<PAGES>":
                     case "<GENERAL.PAGES>":
-                        R.Append(new SimpleField() { Instruction = " NUMPAGES   \\* MERGEFORMAT " });
+                        R.Append(new FieldChar() { FieldCharType = FieldCharValues.Begin }, new FieldCode(" NUMPAGES   \\* MERGEFORMAT "), new FieldChar() { FieldCharType = FieldCharValues.End });
                         break;
 
                     default:
-                        R.Append(new Text(Fragment));
+                        // Spaces at the ends of a fragment stand next to a field, so they are kept.
+                        R.Append(new Text(Fragment) { Space = SpaceProcessingModeValues.Preserve });
                         break;
                 }
             }
@@ -115,23 +117,18 @@ namespace User
         {
             RunProperties RProp = new RunProperties();
 
-            // The result is six hex digits with alpha dropped, e.g. pure red gives "FF0000".
-            RProp.Append(new DocumentFormat.OpenXml.Wordprocessing.Color() { Val = ColorToHEX(TextColor) });
+            // The schema fixes the order of the run properties: fonts, bold, italic, strike,
+            // color, size, underline.
             RProp.Append(new RunFonts() { Ascii = F.FontFamily.Name });
-            // The size is given in half-points and formatted with the invariant culture, so the
-            // decimal point never becomes a comma. For example, 12 pt gives "24" and 10.5 pt gives
-            // "21".
-            RProp.Append(new FontSize() { Val = (2 * F.SizeInPoints).ToString(System.Globalization.CultureInfo.InvariantCulture) });
-
 
             if (F.Bold)
             {
                 RProp.Append(new Bold());
             }
 
-            if (F.Underline)
+            if (F.Italic)
             {
-                RProp.Append(new Underline() { Val = UnderlineValues.Single});
+                RProp.Append(new Italic());
             }
 
             if (F.Strikeout)
@@ -139,9 +136,16 @@ namespace User
                 RProp.Append(new Strike());
             }
 
-            if (F.Italic)
+            // The result is six hex digits with alpha dropped, e.g. pure red gives "FF0000".
+            RProp.Append(new DocumentFormat.OpenXml.Wordprocessing.Color() { Val = ColorToHEX(TextColor) });
+            // The size is given in half-points and formatted with the invariant culture, so the
+            // decimal point never becomes a comma. For example, 12 pt gives "24" and 10.5 pt gives
+            // "21".
+            RProp.Append(new FontSize() { Val = (2 * F.SizeInPoints).ToString(System.Globalization.CultureInfo.InvariantCulture) });
+
+            if (F.Underline)
             {
-                RProp.Append(new Italic());
+                RProp.Append(new Underline() { Val = UnderlineValues.Single});
             }
 
             return RProp;

@@ -50,9 +50,9 @@ namespace User
                 System.IO.DirectoryInfo F = new System.IO.DirectoryInfo(Ralnotec.Constants.PackagesFolder);
                 foreach (System.IO.FileInfo Fi in F.GetFiles("*.package"))
                 {
-                    // The tree keeps paths relative to the packages folder, so the folder prefix
-                    // is stripped to compare them with the stored ToolTipText values.
-                    string sRelative = Fi.FullName.Replace(Ralnotec.Constants.PackagesFolder, "");
+                    // The tree keeps paths relative to the packages folder (GetFiles looks in that
+                    // folder only, so it is the file name) to compare them with the stored ToolTipText values.
+                    string sRelative = Fi.Name;
                     if (PackagesAlreadyInTree.Contains(sRelative)==false)
                         { this.Nodes.Add(new TPackageNode(sRelative)); }
                 }

@@ -68,6 +68,17 @@ namespace User
                 return DirName;
             }
         }
+        /// <summary>
+        /// TreeNode.Clone builds the copy with the parameterless constructor and copies only the
+        /// TreeNode properties, so the node's own fields are copied here.
+        /// </summary>
+        public override object Clone()
+        {
+            TNode N = base.Clone() as TNode;
+            N.Active = this.Active;
+            return N;
+        }
+
         internal virtual void SaveToXML(XmlNode ParentNode) { throw new NotImplementedException(); }
         internal virtual ToolStripMenuItem GetMenuItem(bool AddChilds, EventHandler OnItemClick) { throw new NotImplementedException(); }
     }
@@ -150,6 +161,7 @@ namespace User
 
     class TCLCNode : TNode
     {
+        public TCLCNode() { }
 
         public TCLCNode(string _Text, string _Path)
         {
@@ -225,14 +237,16 @@ namespace User
     class TPackageNode: TNode
     {
         public Dictionary<string, string> Names = new Dictionary<string, string>();
+        public TPackageNode() { }
+
         /// <summary>
-        /// Packages found on disk take their text from their names later, because only the XML
-        /// constructor sets Text.
+        /// Packages found on disk take their text from their names, as those loaded from the menu XML do.
         /// </summary>
         public TPackageNode(string RelativeFileName):base()
         {
             this.ToolTipText = RelativeFileName;
             LoadContentFromFile(Constants.PackagesFolder + RelativeFileName);
+            this.Text = this.GetName(null);
         }
 
         public TPackageNode(XmlNode N):base()
@@ -243,6 +257,13 @@ namespace User
             this.Active = (N.Attributes["Active"].Value == "1");
             LoadContentFromFile(Constants.PackagesFolder + this.ToolTipText);
             this.Text = this.GetName(null);
+        }
+
+        public override object Clone()
+        {
+            TPackageNode N = base.Clone() as TPackageNode;
+            N.Names = new Dictionary<string, string>(this.Names);
+            return N;
         }
 
         internal override void SaveToXML(XmlNode ParentNode)
@@ -301,7 +322,8 @@ namespace User
                     NamesNode.AppendChild(doc.CreateElement(NamePair.Key)).InnerText = NamePair.Value;
                 }
 
-                XmlNode TreeNode = Root.AppendChild(doc.CreateElement("Tree"));
+                XmlElement TreeNode = Root.AppendChild(doc.CreateElement("Tree")) as XmlElement;
+                TreeNode.SetAttribute("ImageKey", ImageKey);
                 foreach (TNode N in this.Nodes) { N.SaveToXML(TreeNode); }
 
 

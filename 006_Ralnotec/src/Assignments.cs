@@ -101,17 +101,17 @@ namespace Ralnotec
         }
 
         /// <summary>
-        /// Writes a one-byte tag for the scope (7 global, 8 function, 9 for anything else, which is
+        /// Writes an Int32 tag for the scope (7 global, 8 function, 9 for anything else, which is
         /// class) followed by the target name.
         /// </summary>
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
             if (GetVarScope == CLC_Peek)
-                BW.Write((byte)7);
+                BW.Write(7);
             else if (GetVarScope == FunctionRun_Peek)
-                BW.Write((byte)8);
+                BW.Write(8);
             else
-                BW.Write((byte)9);
+                BW.Write(9);
             BW.Write(TargetName);
         }
 
@@ -332,7 +332,7 @@ namespace Ralnotec
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
             // Tag 5, then the scope as a single byte.
-            BW.Write((byte)5);
+            BW.Write(5);
             BW.Write((byte)Scope);
         }
 

@@ -26,7 +26,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write((byte)eInstCode.BookMark);
+            BW.Write((int)eInstCode.BookMark);
             BW.Write(CodeLine);
             BW.Write(BookMarkID);
         }

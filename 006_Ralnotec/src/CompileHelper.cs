@@ -40,17 +40,19 @@ namespace Ralnotec
             CP.IncludeDebugInformation = true;
             CP.CompilerOptions = "/optimize";
             // Passing true keeps the temporary files after compilation, so the .dll and .pdb still
-            // exist when TCompileResult reads them back.
-            CP.TempFiles = new TempFileCollection(Environment.GetEnvironmentVariable("TEMP"), true);
+            // exist when TCompileResult reads them back. GetTempPath also answers when TEMP is unset.
+            CP.TempFiles = new TempFileCollection(Path.GetTempPath(), true);
             CP.ReferencedAssemblies.Add("System.dll");
             CP.ReferencedAssemblies.Add("System.Core.dll");
             CP.ReferencedAssemblies.Add("System.Data.dll");
             CP.ReferencedAssemblies.Add("System.Drawing.dll");
             CP.ReferencedAssemblies.Add("System.Numerics.dll");
-            CP.ReferencedAssemblies.Add("System.XML.dll");
+            CP.ReferencedAssemblies.Add("System.Xml.dll");
             CP.ReferencedAssemblies.Add("Microsoft.CSharp.dll");
-            CP.ReferencedAssemblies.Add("DesignForms_Ralnotec.dll");
-            CP.ReferencedAssemblies.Add("Interop.EP_ConcreteToolboxLib.dll");
+            // The engine and the toolbox interop by the full paths they were loaded from, not only
+            // from the working directory.
+            CP.ReferencedAssemblies.Add(typeof(CompileHelper).Assembly.Location);
+            CP.ReferencedAssemblies.Add(Assembly.Load("Interop.EP_ConcreteToolboxLib").Location);
 
             CompilerResults Results;
             // Compiling from the written .cs file lets the debugger map the symbols to a file that
@@ -97,6 +99,7 @@ namespace Ralnotec
             Context.SB.AppendLine("using System.Numerics;");
             Context.SB.AppendLine("using Ralnotec;");
             Context.SB.AppendLine("using Ralnotec.ConcreteDLL;");
+            Context.SB.AppendLine("using Ralnotec.ConcreteDLL.Utils;");
             Context.SB.AppendLine("using Ralnotec.DynamicGraphics;");
             Context.SB.AppendLine("using Ralnotec.Graph;");
             Context.SB.AppendLine("using Ralnotec.Table;");
@@ -313,7 +316,7 @@ namespace Ralnotec
 
     /// <summary>
     /// Holds the generated source and the compiler results; on success it also holds the assembly
-    /// and symbol bytes read from disk.
+    /// and symbol bytes read from disk (csc's .pdb, mcs's .dll.mdb, or none).
     /// </summary>
     public class TCompileResult
     {
@@ -335,7 +338,9 @@ namespace Ralnotec
             {
                 CompiledAssemblyStream = File.ReadAllBytes(CompilerResults.PathToAssembly);
                 // The .pdb is found through the temporary-file base path, not the assembly path.
-                PDBStream = File.ReadAllBytes(CompilerResults.TempFiles.BasePath + ".pdb");
+                string PDB = CompilerResults.TempFiles.BasePath + ".pdb";
+                if (!File.Exists(PDB)) PDB = CompilerResults.PathToAssembly + ".mdb";
+                PDBStream = File.Exists(PDB) ? File.ReadAllBytes(PDB) : new byte[0];
             }
         }
     }

@@ -319,10 +319,10 @@ namespace Ralnotec
               "ro-RO", "ru-RU", "sk-SK", "sl-SR", "sl-SI", "sv-SE", "tr-TR", "uk-UA",
               "zh-CN", "zh-TW" };
         /// <summary>
-        /// Built by index from KnownLanguages; both lists must keep the same order and length. An
-        /// unknown culture name throws when the class initialises.
+        /// Built by index from KnownLanguages; both lists must keep the same order and length. A
+        /// culture name the platform does not know (Mono has no "sl-SR") takes its language's code.
         /// </summary>
-        public static List<string> KnownLanguagesWinCodes = KnownLanguages.Select(S => new System.Globalization.CultureInfo(S).ThreeLetterWindowsLanguageName).ToList();
+        public static List<string> KnownLanguagesWinCodes = KnownLanguages.Select(S => { try { return new System.Globalization.CultureInfo(S).ThreeLetterWindowsLanguageName; } catch (System.Globalization.CultureNotFoundException) { return new System.Globalization.CultureInfo(S.Split('-')[0]).ThreeLetterWindowsLanguageName; } }).ToList();
 
         private static List<string> _DefinedLanguages = null;
 

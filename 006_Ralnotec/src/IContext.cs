@@ -1,4 +1,3 @@
-using Ralnotec.Presentation;
 
 namespace Ralnotec
 {

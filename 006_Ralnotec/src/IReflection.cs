@@ -1,4 +1,3 @@
-using Ralnotec.Presentation;
 using System;
 
 namespace Ralnotec

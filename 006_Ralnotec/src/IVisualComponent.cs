@@ -1,4 +1,3 @@
-using Ralnotec.Presentation;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

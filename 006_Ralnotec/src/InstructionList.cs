@@ -84,7 +84,7 @@ namespace Ralnotec
 
                     // Reached only when the instruction did not throw; after an error the loop
                     // goes on with the next instruction.
-                    if (Context.Flag != eFlag.flagNone) break;
+                    if (Context.Flag != eInstFlag.Proceed) break;
                 }
                 catch (Exception E)
                 {
@@ -165,7 +165,7 @@ namespace Ralnotec
 
                     // Stops at a nonzero flag and hands back the last drawn component so the
                     // caller can go on laying out after it.
-                    if (Context.Flag != eFlag.flagNone) return PrevVC;
+                    if (Context.Flag != eInstFlag.Proceed) return PrevVC;
                 }
                 catch (Exception E)
                 {

@@ -3,6 +3,7 @@ using System.Drawing.Imaging;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using Ralnotec.EmfDevice;
 
 namespace Ralnotec
 {
@@ -47,6 +48,22 @@ namespace Ralnotec
             // The reference device is the screen DC, fetched once per thread. EmfPlusDual records
             // both EMF+ and plain EMF records.
             Metafile MF = new Metafile(hDC.Value, EmfType.EmfPlusDual);
+            return MF;
+        }
+
+        /// <summary>
+        /// A picture drawn by Draw after Measure has given its size: a recorded metafile, or where
+        /// the Windows metafile device is missing a bitmap (stubs/EmfDevice).
+        /// </summary>
+        public static Image CreatePicture(Func<Graphics, SizeF> Measure, Action<Graphics> Draw)
+        {
+            if (EmfWriter.IsNeeded) return EmfWriter.Picture(Measure, Draw);
+            Metafile MF = CreateMF();
+            using (Graphics G = Graphics.FromImage(MF))
+            {
+                Measure(G);
+                Draw(G);
+            }
             return MF;
         }
 
@@ -102,6 +119,13 @@ namespace Ralnotec
         {
             try
             {
+                // A metafile of the stand-in device (TParagraph.GetMF on Mono) keeps its own bytes.
+                byte[] Bits = EmfWriter.GetBits(MF);
+                if (Bits != null)
+                {
+                    File.WriteAllBytes(FileName, Bits);
+                    return true;
+                }
                 using (Metafile mfCopy = MF.Clone() as Metafile)
                 {
                     IntPtr hEmf = mfCopy.GetHenhmetafile();
@@ -122,6 +146,13 @@ namespace Ralnotec
 
         public static MemoryStream SaveToStream(Metafile MF)
         {
+            byte[] Bits = EmfWriter.GetBits(MF);
+            if (Bits != null)
+            {
+                MemoryStream BS = new MemoryStream();
+                BS.Write(Bits, 0, Bits.Length);
+                return BS;
+            }
             using (Metafile mfCopy = MF.Clone() as Metafile)
             {
                 IntPtr Henh = mfCopy.GetHenhmetafile();
@@ -141,6 +172,8 @@ namespace Ralnotec
 
         public static string SaveToString(Metafile MF)
         {
+            byte[] Bits = EmfWriter.GetBits(MF);
+            if (Bits != null) return Convert.ToBase64String(Bits);
             using (Metafile mfCopy = MF.Clone() as Metafile)
             {
                 IntPtr Henh = mfCopy.GetHenhmetafile();

@@ -32,7 +32,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpCEILING);
+			BW.Write((int)eInstCode.NumOpCEILING);
 			Params.SaveToStream(BW, SaveContext);
 		}
 

@@ -45,7 +45,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpCONVERTUNITS);
+			BW.Write((int)eInstCode.NumOpCONVERTUNITS);
 			Value.SaveToStream(BW, SaveContext);
 			BW.Write(SourceDim);
 			BW.Write(TargetDim);

@@ -25,7 +25,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpDIV);
+			BW.Write((int)eInstCode.NumOpDIV);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -86,7 +86,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpMOD);
+			BW.Write((int)eInstCode.NumOpMOD);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -146,7 +146,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpARCCOS);
+			BW.Write((int)eInstCode.NumOpARCCOS);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -186,7 +186,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpARCSIN);
+			BW.Write((int)eInstCode.NumOpARCSIN);
 			
 			Params.SaveToStream(BW, SaveContext);
 		}
@@ -239,7 +239,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpARCTAN);
+			BW.Write((int)eInstCode.NumOpARCTAN);
 
 			Params.SaveToStream(BW, SaveContext);
 		}
@@ -299,7 +299,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpCOMPARE);
+			BW.Write((int)eInstCode.NumOpCOMPARE);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -351,7 +351,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpINTERP);
+			BW.Write((int)eInstCode.NumOpINTERP);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -458,7 +458,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpEXTRAP);
+			BW.Write((int)eInstCode.NumOpEXTRAP);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -516,7 +516,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpPointFromLine);
+			BW.Write((int)eInstCode.NumOpPointFromLine);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -562,7 +562,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpSum);
+			BW.Write((int)eInstCode.NumOpSum);
 			Params.SaveToStream(BW, SaveContext);
 		}
 
@@ -605,7 +605,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpAverage);
+			BW.Write((int)eInstCode.NumOpAverage);
 			Params.SaveToStream(BW, SaveContext);
 		}
 

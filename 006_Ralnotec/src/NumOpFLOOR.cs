@@ -32,7 +32,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpFLOOR);
+			BW.Write((int)eInstCode.NumOpFLOOR);
 			Params.SaveToStream(BW, SaveContext);
 		}
 

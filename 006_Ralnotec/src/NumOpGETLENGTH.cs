@@ -23,7 +23,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpGETLENGTH);
+			BW.Write((int)eInstCode.NumOpGETLENGTH);
 			Params.SaveToStream(BW, SaveContext);
 		}
 

@@ -37,7 +37,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpPHYSICCONSTANT);
+			BW.Write((int)eInstCode.NumOpPHYSICCONSTANT);
 			Params.SaveToStream(BW, SaveContext);
 			BW.Write(UnitCoef);
 		}

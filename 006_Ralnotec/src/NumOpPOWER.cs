@@ -23,7 +23,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpPOWER));
+            BW.Write(((int)TNodeType.ntNumOpPOWER));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -66,7 +66,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpSIN));
+            BW.Write(((int)TNodeType.ntNumOpSIN));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -113,7 +113,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpSINH));
+            BW.Write(((int)TNodeType.ntNumOpSINH));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -148,7 +148,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpCOS));
+            BW.Write(((int)TNodeType.ntNumOpCOS));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -191,7 +191,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpCOSH));
+            BW.Write(((int)TNodeType.ntNumOpCOSH));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -225,7 +225,7 @@ namespace Ralnotec
         
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpSQRT));
+            BW.Write(((int)TNodeType.ntNumOpSQRT));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -335,7 +335,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpMIN));
+            BW.Write(((int)TNodeType.ntNumOpMIN));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -378,7 +378,7 @@ namespace Ralnotec
         
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpPARMIN));
+            BW.Write(((int)TNodeType.ntNumOpPARMIN));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -521,7 +521,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpMAX));
+            BW.Write(((int)TNodeType.ntNumOpMAX));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -556,7 +556,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpPARMAX));
+            BW.Write(((int)TNodeType.ntNumOpPARMAX));
             Params.SaveToStream(BW, SaveContext);
         }
      
@@ -691,7 +691,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpABS));
+            BW.Write(((int)TNodeType.ntNumOpABS));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -727,7 +727,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpLOG));
+            BW.Write(((int)TNodeType.ntNumOpLOG));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -797,7 +797,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpLN));
+            BW.Write(((int)TNodeType.ntNumOpLN));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -834,7 +834,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpTG));
+            BW.Write(((int)TNodeType.ntNumOpTG));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -872,7 +872,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpTGH));
+            BW.Write(((int)TNodeType.ntNumOpTGH));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -911,7 +911,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpCOTG));
+            BW.Write(((int)TNodeType.ntNumOpCOTG));
             Params.SaveToStream(BW, SaveContext);
         }
 
@@ -969,7 +969,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpROUND));
+            BW.Write(((int)TNodeType.ntNumOpROUND));
             Params.SaveToStream(BW, SaveContext);
             // Written after the parameter list, so a reader must take the parameters first and
             // this double last. Swapping the order breaks existing files.
@@ -1028,7 +1028,7 @@ namespace Ralnotec
                 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write(((byte)TNodeType.ntNumOpROUNDUP));
+            BW.Write(((int)TNodeType.ntNumOpROUNDUP));
             Params.SaveToStream(BW, SaveContext);
             // Same layout as Round: the parameters first, then the UnitCoef double.
             BW.Write(UnitCoef);

@@ -36,7 +36,7 @@ namespace Ralnotec
 
 		internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
 		{
-			BW.Write((byte)eInstCode.NumOpROUNDDOWN);
+			BW.Write((int)eInstCode.NumOpROUNDDOWN);
 			Params.SaveToStream(BW, SaveContext);
 			BW.Write(UnitCoef);
 		}

@@ -44,7 +44,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write((byte)eInstCode.SetFlag);
+            BW.Write((int)eInstCode.SetFlag);
             BW.Write(CodeLine);
             BW.Write((int)Flag);
         }

@@ -29,7 +29,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write((byte)eInstCode.SetTableCellValue);
+            BW.Write((int)eInstCode.SetTableCellValue);
             BW.Write(CodeLine);
             Left.SaveToStream(BW, SaveContext);
             IL.SaveToStream(BW, SaveContext);

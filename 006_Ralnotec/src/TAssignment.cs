@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Expr;
 using System.IO;
 using System.Xml;
 using EP_ConcreteToolboxLib;
-using ASTAlgs;
 using System.Globalization;
-using static ASTBuilders.Unions;
 using System.Numerics;
 
 namespace Ralnotec

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Xml;
-using DesignForms;
 
 namespace Ralnotec
 {
@@ -34,7 +33,7 @@ namespace Ralnotec
     {
       // Field order here must match what the loader reads back for otCollapsibleBlock; reordering
       // breaks existing files.
-      BW.Write((byte) eOperationType.otCollapsibleBlock);
+      BW.Write((int)eOperationType.otCollapsibleBlock);
       BW.Write(CodeLine);
       Instructions.SaveToStream(BW, SaveContext);
       BW.Write(VC_ID);

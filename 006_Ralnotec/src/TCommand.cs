@@ -19,6 +19,7 @@ namespace Ralnotec
     internal override void GetCode(TCSCompileContext Context)
     {
       E.GetCode(Context);
+      Context.SB.AppendLine(";");
     }
     internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
     {

@@ -74,7 +74,7 @@ namespace Ralnotec
     internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
     {
       // Must mirror the newer (>= 51005) branch of the loading constructor, field for field.
-      BW.Write((byte)eOperationType.otContainer);
+      BW.Write((int)eOperationType.otContainer);
       BW.Write(CodeLine);
       Content.SaveToStream(BW, SaveContext);
       BW.Write(VC_ID);

@@ -51,7 +51,7 @@ namespace Ralnotec
 
     internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
     {
-      BW.Write((byte)eOperationType.otCommandIMG);
+      BW.Write((int)eOperationType.otCommandIMG);
       BW.Write(CodeLine);
       Params.SaveToStream(BW, SaveContext);
       BW.Write(VC_ID);

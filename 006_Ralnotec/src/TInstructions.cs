@@ -435,6 +435,11 @@ namespace Ralnotec
         Case.SaveToStream(BW, SaveContext);
     }
 
+    internal override void GetCode(TCSCompileContext Context)
+    {
+      foreach (Case Case in Cases) Case.GetCode(Context);
+    }
+
     public override void Visit(Func<Object, TStack<TOperation>, object[], bool> VisitorAction, TStack<TOperation> Parents, List<String> Visited, object[] ActionParams)
     { }
 
@@ -636,14 +641,16 @@ namespace Ralnotec
       Context.SB.Append("; ");
       Condition.GetCode(Context);
       Context.SB.Append("; ");
-      // The iterator must be a TAssignment, written as "left=right", or a TContainer, whose
-      // content is emitted directly.
+      // The iterator must be a TAssignment, written as "left=right", or a TContainer or TCommand,
+      // whose expression is emitted directly.
       if (Iterator is TAssignment)
       {
         (Iterator as TAssignment).Left.GetCode(Context);
         Context.SB.Append("=");
         (Iterator as TAssignment).Right.GetCode(Context);
       }
+      else if (Iterator is TCommand)
+        (Iterator as TCommand).E.GetCode(Context);
       else
         (Iterator as TContainer).Content.GetCode(Context);
       Context.SB.AppendLine(") {");

@@ -219,6 +219,15 @@ namespace Ralnotec
 
         public void Calculate(int Language)
         {
+            Calculate(Language, true);
+        }
+
+        /// <summary>
+        /// With ResetValues false the values set before (e.g. through the indexer) are kept and only
+        /// the IO values are loaded over them, as in TCompiledCLC.Calculate(IO, bool).
+        /// </summary>
+        public void Calculate(int Language, bool ResetValues)
+        {
             this.Context.BeginCalculating(GetLanguageCode(Language));
 
             // Errors are only written to the trace; EndCalculating still runs.
@@ -228,7 +237,7 @@ namespace Ralnotec
                	IO["IsExternCLC"] = false;
                 IO["LayoutIndex"] = -1;
                 
-                ResetValues();
+                if (ResetValues) this.ResetValues();
                 // Values from IO are loaded after the reset so they override the defaults.
                 LoadValuesFromIO(Context, IO);
 
@@ -283,9 +292,10 @@ namespace Ralnotec
             }
             catch (Exception e)
             {
-                // The message box appears only when a form is open, so runs without a UI do not
-                // block.
-                if (Application.OpenForms.Count > 0)
+                // The message box appears only when a form is open and nothing is being exported,
+                // so runs without a UI and exports (the server is a form too) do not block; the
+                // error always goes to the trace.
+                if (Application.OpenForms.Count > 0 && !Context.IsExporting)
                 {
                     MessageBox.Show(e.Message);
                 }

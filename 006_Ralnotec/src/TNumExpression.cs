@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using VectorCAD;
 namespace Ralnotec {
  public abstract class NumericExpression : TSDFExpression {
   public override Type ReturnType => typeof(double);

@@ -30,7 +30,7 @@ namespace Ralnotec
 
     internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
     {
-      BW.Write((byte)eOperationType.otPageBreak);
+      BW.Write((int)eOperationType.otPageBreak);
       BW.Write(CodeLine);
       BW.Write(VC_ID);
       Settings.SaveToStream(BW, SaveContext);

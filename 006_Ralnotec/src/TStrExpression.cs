@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using VectorCAD;
 namespace Ralnotec {
  /// <summary>
  /// Base class for expressions that return a string.

@@ -49,6 +49,8 @@ namespace Ralnotec
             this.Key = Key;
         }
 
+        public TStructure() : this("") { }
+
 
         bool ICollection.IsSynchronized => false;
         void ICollection.CopyTo(Array array, int index)
@@ -306,7 +308,7 @@ namespace Ralnotec
         public TStructure CreatePath(string Path)
         {
             if (string.IsNullOrEmpty(Path)) return this;
-            object U = StructPath.ParseKey(Path).GetValue(this, Init: true); //pokud Path neexistuje, vytvoří ho
+            object U = StructPath.ParseKey(Path).GetValue(this, Initialize: true); //pokud Path neexistuje, vytvoří ho
             // A path that resolves to something other than a structure throws.
             if (U is TStructure) return U as TStructure;
             throw new Exception("'" + Path + "' is not a structured variable!");

@@ -65,7 +65,7 @@ namespace Ralnotec
     internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
     {
       // The opcode tells the loader whether a reference text follows at the end of the record.
-      BW.Write(NormReference == null ? (byte)eOperationType.otCommandTEXT : (byte)eOperationType.otText);
+      BW.Write(NormReference == null ? (int)eOperationType.otCommandTEXT : (int)eOperationType.otText);
       BW.Write(CodeLine);
       Params.SaveToStream(BW, SaveContext);
       BW.Write(VC_ID);

@@ -41,7 +41,7 @@ namespace Ralnotec
         public TFunctionCollection UserFunctions;
         public TPropertyCollection Properties = new TPropertyCollection();
 
-        public void Visit(System.Func<object, TStack<TOperation>, object[], bool> VisitorAction, object[] ActionParams)
+        public void Visit(System.Func<object, TStack<TOperation>, object[], bool> VisitorAction, params object[] ActionParams)
         {
             Visit(VisitorAction, new TStack<TOperation>(), new List<string>(), ActionParams);
         }

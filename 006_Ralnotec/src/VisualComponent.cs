@@ -97,6 +97,8 @@ namespace Ralnotec
 
     public override void Calculate(TContext Context) { }
 
+    public override VisualComponent DrawBMP(TContext Context, int ActiveSet, int Language, VisualComponent PrevVC) { return PrevVC; }
+
 
     public virtual XmlElement ExportToXML(TContext Context, int ActiveSet, int Language, XmlNode ParentNode)
     {

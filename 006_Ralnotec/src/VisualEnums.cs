@@ -20,7 +20,8 @@ namespace Ralnotec
     {
         SI,
         User,
-        UserWithDim
+        UserWithDim,
+        Dosadit
     }
 
     public enum eDrawDirection : int
@@ -79,6 +80,8 @@ namespace Ralnotec
     {
         SDF_check,
         Internal_check,
-        External_application
+        External_application,
+        Check,
+        Ultimate_check
     }
 }

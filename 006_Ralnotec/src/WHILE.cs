@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Drawing;
+using static Ralnotec.Constants;
 
 namespace Ralnotec
 {
@@ -49,7 +50,7 @@ namespace Ralnotec
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
         {
-            BW.Write((byte)eInstCode.WHILE);
+            BW.Write((int)eInstCode.WHILE);
             BW.Write(CodeLine);
 
             Condition.SaveToStream(BW, SaveContext);

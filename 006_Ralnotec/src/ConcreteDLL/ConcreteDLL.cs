@@ -233,6 +233,10 @@ namespace Ralnotec.ConcreteDLL
         private string GetToolBoxPath()
         {
             string ExeFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            // Off Windows there is no native toolbox to look for; ConcreteToolbox_Creator then uses the
+            // managed stand-in engine.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return ExeFolder;
 
             // The executable's own folder is checked before the EP_ConcreteToolbox subfolder. Both
             // DLLs must be in the same folder for that folder to be used.

@@ -35,7 +35,10 @@ namespace Ralnotec.ConcreteDLL
                     // the state failed and prevents a retry.
                     Initialized = CheckState.Unchecked;
                     uint result = 0;
-                    ESAAtl_InitMultithread(ESAPath, ref result);
+                    // Without the native loader (off Windows, or not installed) the managed stand-in engine
+                    // is used, which needs no initialisation.
+                    try { ESAAtl_InitMultithread(ESAPath, ref result); }
+                    catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { result = 1; }
                     // A non-zero result code counts as success.
                     Initialized = result == 0 ? CheckState.Unchecked : CheckState.Checked;
                     if (Initialized == CheckState.Unchecked)
@@ -58,7 +61,8 @@ namespace Ralnotec.ConcreteDLL
             var iid = new Guid("00000000-0000-0000-C000-000000000046"); //IUnknown iid
 
             // The value 1 is the in-process server context.
-            return CoCreateInstance(clsid, null, 1, iid); //create object for server locale
+            try { return CoCreateInstance(clsid, null, 1, iid); } //create object for server locale
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { return Activator.CreateInstance(Type_rclsid); }
         }
 
         [DllImport("ESAAtl80Extern.dll", PreserveSig = false)]

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using Ralnotec.ConcreteDLL.Utils;
 using System.Runtime.InteropServices;
+using static Ralnotec.ConcreteDLL.ConcreteDLL;
 
 namespace Ralnotec.ConcreteDLL
 {

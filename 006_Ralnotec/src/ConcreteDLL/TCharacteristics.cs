@@ -1,6 +1,7 @@
 using Ralnotec.ConcreteDLL.Utils;
 using Interop.EP_ConcreteToolboxLib;
 using System;
+using static Ralnotec.ConcreteDLL.ConcreteDLL;
 
 namespace Ralnotec.ConcreteDLL
 {

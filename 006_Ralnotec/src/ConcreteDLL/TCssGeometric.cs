@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Ralnotec.ConcreteDLL.Utils;
 using Interop.EP_ConcreteToolboxLib;
-using PointD = System.Windows.Point;
 
 namespace Ralnotec.ConcreteDLL
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ralnotec.ConcreteDLL.Utils;
 using Interop.EP_ConcreteToolboxLib;
-using PointD = System.Windows.Point;
 
 namespace Ralnotec.ConcreteDLL
 {

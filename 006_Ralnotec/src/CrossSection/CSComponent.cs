@@ -24,13 +24,13 @@ namespace Ralnotec.CrossSection
             if (ComponentIO is TStructure)
             {
                 IList CS = (ComponentIO as TStructure)["Shape.Point", false] as IList;
-                Add(new TCSComponent((from P in CS.Cast<dynamic>() select CF.ToPointF(P)).ToList()));
+                Add(new TCSComponent((from P in CS.Cast<dynamic>() select (PointF)CF.ToPointF(P)).ToList()));
             }
             else
                 foreach (TStructure IO in ComponentIO as IList)
                 {
                     IList CS = IO["Shape.Point", false] as IList;
-                    Add(new TCSComponent((from P in CS.Cast<dynamic>() select CF.ToPointF(P)).ToList()));
+                    Add(new TCSComponent((from P in CS.Cast<dynamic>() select (PointF)CF.ToPointF(P)).ToList()));
                 }
         }
     }
@@ -94,7 +94,7 @@ namespace Ralnotec.CrossSection
         public TCrossSection(IList<dynamic> Points)
         {
             _Components = new TCSComponentCollection();
-            Outline = (from p in Points select CF.ToPointF(p)).ToList();
+            Outline = (from p in Points select (PointF)CF.ToPointF(p)).ToList();
         }
 
         /// <summary>

@@ -63,6 +63,10 @@ namespace Ralnotec.DynamicGraphics
             Images = _Images;
         }
 
+        public TGraphics() : this(null)
+        {
+        }
+
 
 
 
@@ -84,21 +88,10 @@ namespace Ralnotec.DynamicGraphics
           
 
             //================================ Drawing at given position
-            Metafile MF = MetaFiles.CreateMF();
-
-
-            using (Graphics G = Graphics.FromImage(MF))
-            { 
-                
-
-
-                 GetSize(G);
-                // GetSize is called first because it refreshes Size for the current zoom and
-                // angle, and the offsets and the enlarged area below depend on it.
-                DrawBMP(G, -Size.Left, Size.Top, ZoomX, ZoomY, Angle);
-
-
-            }
+            // GetSize is called first because it refreshes Size for the current zoom and angle,
+            // and the offsets and the enlarged area below depend on it.
+            Image MF = MetaFiles.CreatePicture(G => { GetSize(G); return new SizeF(Size.Width, Size.Height); },
+                                               G => DrawBMP(G, -Size.Left, Size.Top, ZoomX, ZoomY, Angle));
 
 
          
@@ -116,7 +109,7 @@ namespace Ralnotec.DynamicGraphics
         void IVisualComponent.ExportToXML(TContext Context, int ActiveSet, int Language, XmlElement E)
         {
             //Content type
-            E.SetAttribute(nameof(TEQ_Element.ContentType), TEQ_Element.eContentType.Graphics.ToString());
+            E.SetAttribute("ContentType", "Graphics");
 
 
             //Subelements"

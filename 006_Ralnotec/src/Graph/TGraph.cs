@@ -3,9 +3,144 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Collections;
+using System.Xml;
 
 namespace Ralnotec.Graph
 {
+    /// <summary>
+    /// The script object "Graph": lines and points drawn in a Width x Height box with axes, grid,
+    /// caption and legend. The origin of the drawing is the bottom-left of Canvas, y up negative.
+    /// </summary>
+    public class TGraph : IVisualComponent
+    {
+        public TGraph_Axis XAxis, YAxis;
+        public TGraph_Grid XGrid, YGrid;
+        public TGraph_Caption Caption;
+        public TGraph_Legend Legend;
+        public List<TGraph_Data> Data = new List<TGraph_Data>();
+        public float Width = 400, Height = 300;
+        /// <summary>
+        /// The plot area (axes and labels around it); set by Draw.
+        /// </summary>
+        public RectangleF Canvas;
+        public RectangleF ClipRect { get { return new RectangleF(0, -Canvas.Height, Canvas.Width, Canvas.Height); } }
+
+        public TGraph()
+        {
+            XAxis = new TGraph_Axis(this, false);
+            YAxis = new TGraph_Axis(this, true);
+            XGrid = new TGraph_Grid(this, true);
+            YGrid = new TGraph_Grid(this, false);
+            Caption = new TGraph_Caption(this);
+            Legend = new TGraph_Legend(this);
+        }
+
+        public TGraph_Line AddLine(IList Points, string Description, Pen Pen)
+        {
+            var L = new TGraph_Line(this, CF.ToPointF(Points), Description, Pen);
+            Data.Add(L);
+            return L;
+        }
+
+        public TGraph_Point AddPoint(object Point, Pen Pen, ePointStyle Style)
+        {
+            var P = new TGraph_Point(this, CF.ToPointF(Point), Pen, Style);
+            Data.Add(P);
+            return P;
+        }
+
+        public IVisualComponent Draw(double Width, double Height)
+        {
+            this.Width = (float)Width;
+            this.Height = (float)Height;
+            return this;
+        }
+
+        /// <summary>
+        /// World (data) point to drawing coordinates.
+        /// </summary>
+        public PointF WtoG(PointF P)
+        {
+            return new PointF((float)((P.X - XAxis.DataMin) / (XAxis.DataMax - XAxis.DataMin) * Canvas.Width),
+                              (float)(-(P.Y - YAxis.DataMin) / (YAxis.DataMax - YAxis.DataMin) * Canvas.Height));
+        }
+
+        private static void SetRange(TGraph_Axis A)
+        {
+            if (!double.IsNaN(A.Min)) A.DataMin = A.Min;
+            if (!double.IsNaN(A.Max)) A.DataMax = A.Max;
+            if (A.DataMin > A.DataMax) { A.DataMin = 0; A.DataMax = 1; }
+            // A single value gets a range around it, so steps and scales stay finite.
+            if (A.DataMin == A.DataMax) { A.DataMin -= 1; A.DataMax += 1; }
+        }
+
+        /// <summary>
+        /// Lays out and draws the graph into the box 0, 0, Width, Height of G.
+        /// </summary>
+        internal void Draw(Graphics G)
+        {
+            XAxis.DataMin = YAxis.DataMin = double.MaxValue;
+            XAxis.DataMax = YAxis.DataMax = double.MinValue;
+            foreach (TGraph_Data D in Data)
+                D.GetExtremes();
+            SetRange(XAxis);
+            SetRange(YAxis);
+            // The steps are found twice: first for the whole box, so the label sizes are known,
+            // then for the canvas left over. 25 is the overshoot of the axis arrows.
+            float Top = 25 + (Caption.Visible && Caption.Caption != "" ? G.MeasureString(Caption.Caption, Caption.Font).Height + 25 : 0);
+            XAxis.GetSteps(Width);
+            YAxis.GetSteps(Height);
+            float Left = YAxis.GetSize(G), Bottom = XAxis.GetSize(G);
+            Canvas = new RectangleF(Left, Top, Math.Max(1, Width - Left - 30), Math.Max(1, Height - Top - Bottom));
+            XAxis.GetSteps(Canvas.Width);
+            YAxis.GetSteps(Canvas.Height);
+
+            var State = G.Save();
+            G.TranslateTransform(Canvas.Left, Canvas.Bottom);
+            if (XGrid.Visible) XGrid.Draw(G);
+            if (YGrid.Visible) YGrid.Draw(G);
+            foreach (TGraph_Data D in Data)
+                D.Draw(G);
+            // An axis crosses the other one at zero when the range holds zero.
+            YAxis.Draw(G, XAxis.ContainZero ? WtoG(new PointF(0, 0)).X : 0, Canvas.Height);
+            XAxis.Draw(G, YAxis.ContainZero ? -WtoG(new PointF(0, 0)).Y : 0, Canvas.Width);
+            if (Caption.Visible && Caption.Caption != "") Caption.Draw(G);
+            if (Legend.Visible) Legend.Draw(G, Canvas);
+            G.Restore(State);
+        }
+
+        void IVisualComponent.Calculate(TContext Context)
+        {
+        }
+
+        void IVisualComponent.DrawBMP(TContext Context, int ActiveSet, int Language, VisualComponent Container)
+        {
+            Image MF = MetaFiles.CreatePicture(G => new SizeF(Width, Height), Draw);
+            Context.MF.DrawImage(MF, Container.X, Container.Y);
+            Context.SizeStack.Enlarge(Container.X + Width, Container.Y + Height);
+        }
+
+        void IVisualComponent.ExportToXML(TContext Context, int ActiveSet, int Language, XmlElement E)
+        {
+            E.SetAttribute("ContentType", "Graph");
+            E.SetAttribute("Size", Width.ToString("0") + '|' + Height.ToString("0"));
+        }
+
+        void IVisualComponent.Visit(Func<object, TStack<TOperation>, object[], bool> VisitorAction, TStack<TOperation> Parents, List<string> Visited, object[] ActionParams)
+        {
+        }
+
+        void IVisualComponent.GetSchemaSize(Font F, TContainer Container)
+        {
+            Container.InstInfo.SchemaSize = new TSchemaSize("Graph", F);
+        }
+
+        void IVisualComponent.DrawSchema(Graphics G, Font F, float X, float Y, TContainer Container)
+        {
+            Container.DrawSchema(G, F, X, Y, "Graph");
+        }
+    }
     public class TGraph_Legend : Graph_Object
     {
         public double SpacingX, SpacingY;

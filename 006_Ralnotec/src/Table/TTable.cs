@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Xml;
-using Ralnotec.Symbols;
 
 namespace Ralnotec.Table
 {

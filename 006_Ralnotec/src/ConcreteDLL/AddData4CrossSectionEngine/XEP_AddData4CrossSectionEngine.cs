@@ -1,10 +1,10 @@
 using System;
 using System.Text;
 
-using RealMatrix2DNS;
 
 namespace Ralnotec.ConcreteDLL.AddData4CrossSectionEngine
 {
+    using EP_ConcreteToolboxLib = Interop.EP_ConcreteToolboxLib;
     /// <summary>
     /// Class implementing additional data setting
     /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace Ralnotec.ConcreteDLL.BarsPositions
 {
+  using EP_ConcreteToolboxLib = Interop.EP_ConcreteToolboxLib;
   using static Ralnotec.ConcreteDLL.BarsPositions.TBarsPositionsCalculator;
 
   /// <summary>

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Ralnotec.ConcreteDLL.CsCreator
 {
-    using EP_ConcreteToolboxLib;
+    using Interop.EP_ConcreteToolboxLib;
     
     /// <summary>
     /// Wrapper of SEP_VolumeDefinitionData structure from IDL

@@ -1,5 +1,4 @@
 using System;
-using Ralnotec.ConcreteDesigner;
 using Interop.EP_ConcreteToolboxLib;
 
 

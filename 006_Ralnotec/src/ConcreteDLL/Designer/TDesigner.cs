@@ -316,9 +316,9 @@ namespace Ralnotec.ConcreteDLL.Designer
             {
                 // Forces are read back by index in the order the engine holds after sorting; the
                 // count is the source count taken before the sort.
-                var sourceStruct = Conventor.Prepare(i, Interop.EP_ConcreteToolboxLib.eEP_Force4MutliDesingType.E_EP_Force4MutliDesing_OptimalOnly);
+                var sourceStruct = General.Conventor.Prepare(i, Interop.EP_ConcreteToolboxLib.eEP_Force4MutliDesingType.E_EP_Force4MutliDesing_OptimalOnly);
                 Calculator.GetForce4MutliDesing(ref sourceStruct);
-                newLoadForceArray.Load.Add(Conventor.Convert(sourceStruct));
+                newLoadForceArray.Load.Add(General.Conventor.Convert(sourceStruct));
             }
 
             // Create return value.
@@ -385,7 +385,7 @@ namespace Ralnotec.ConcreteDLL.Designer
 
             for (int i = 0; i < loadForceArray.Load.Count; i++)
             {
-                var Input4 = Conventor.Convert(loadForceArray.Load[i], i, typeForce);
+                var Input4 = General.Conventor.Convert(loadForceArray.Load[i], i, typeForce);
                 Calculator.SetForce4MutliDesing(ref Input4);
             }
             return true;

@@ -100,7 +100,7 @@ namespace Ralnotec.CrossSection.ConcreteCrossSection
         {
             foreach (TStructure item in StirrupsIO["Branch"] as IList)
             {
-                List<PointF> Points = (from P in (item["Point"] as IList).Cast<dynamic>() select CF.ToPointF(P)).ToList();
+                List<PointF> Points = (from P in (item["Point"] as IList).Cast<dynamic>() select (PointF)CF.ToPointF(P)).ToList();
                 Add(new TStirrup(Points, Convert.ToDouble(StirrupsIO["D"])));
             }
         }

@@ -44,7 +44,7 @@ namespace Ralnotec.ConcreteDLL.Designer.Wrappers
 	        EdgeIndex = data.edgeIndex;
 	        // The library flag goes through Conventor so it comes out as XEP_BoolWrapper rather
 	        // than the library type.
-	        IsValid  = Conventor.Convert(data.isValid);
+	        IsValid  = General.Conventor.Convert(data.isValid);
         }
     }
 }
