@@ -50,7 +50,7 @@ namespace Tests
         {
             try
             {
-                using (var S = new TSession(Port)) S.Send(999999999, "EXIT");
+                using (var S = new TClientSession(Port)) S.Send(999999999, "EXIT");
                 Server.WaitForExit(20000);
             }
             finally
@@ -64,7 +64,7 @@ namespace Tests
     /// <summary>
     /// A client connection: requests "NNNNNNNNN CMD p0║p1..." and the replies split per message.
     /// </summary>
-    public class TSession : IDisposable
+    public class TClientSession : IDisposable
     {
         private readonly Socket Socket;
         private readonly StringBuilder Received = new StringBuilder();
@@ -72,7 +72,7 @@ namespace Tests
         private byte[] Pending = new byte[0];
         public bool ClosedByServer;
 
-        public TSession(int Port)
+        public TClientSession(int Port)
         {
             var Deadline = DateTime.Now.AddSeconds(60);
             while (true)
@@ -219,7 +219,7 @@ namespace Tests
         /// Every request sent at once, each queued after the one before (p0); the DONE replies
         /// come in order.
         /// </summary>
-        private static void LoadBeam(TSession S, string Dir)
+        private static void LoadBeam(TClientSession S, string Dir)
         {
             S.Send(1, "NOOP");
             S.Send(2, "LOADDATACACHE", "0", Dir, "(:Setup :Factor 2 )");
@@ -265,7 +265,7 @@ namespace Tests
         [Fact]
         public void Calculate_FromFileAndString_GivesOneResultPerSectionAndCombination()
         {
-            using (var S = new TSession(Server.Port))
+            using (var S = new TClientSession(Server.Port))
             {
                 LoadBeam(S, Server.Dir);
                 S.Send(10, "LOADCLC", "8", Server.ClcFile);
@@ -305,7 +305,7 @@ namespace Tests
         [Fact]
         public void GenerateMFs_GivesEmfPages_OverTheSocketAndAsFiles()
         {
-            using (var S = new TSession(Server.Port))
+            using (var S = new TClientSession(Server.Port))
             {
                 LoadBeam(S, Server.Dir);
                 S.Send(10, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
@@ -333,7 +333,7 @@ namespace Tests
         [Fact]
         public void SessionCommands_AndErrors()
         {
-            using (var S = new TSession(Server.Port))
+            using (var S = new TClientSession(Server.Port))
             {
                 LoadBeam(S, Server.Dir);
                 S.Send(10, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
