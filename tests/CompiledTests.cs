@@ -50,7 +50,7 @@ namespace Tests
 
         private static TAssignment Set(VarPointer Left, TSDFExpression Right)
         {
-            return new TAssignment(20, Left, Right, VCID.GetVCID(++LastVCID), new TVCSetting());
+            return new TAssignment(20, Left, Right, VCID.GetVCID(System.Threading.Interlocked.Increment(ref LastVCID)), new TVCSetting());
         }
 
         private static InstructionList IL(params Instruction[] Instructions)
@@ -125,6 +125,57 @@ namespace Tests
             Assert.Contains(R.Errors.Cast<CompilerError>(), E => !E.IsWarning && E.ErrorText.Contains("NoSuchMethod"));
             Assert.Null(C.CompiledAssembly);
             Assert.Throws<TNotCompiledException>(() => C.GetCompiledCLC(new TCompiledContext(new TMasterCLC())));
+        }
+
+        /// <summary>
+        /// The compiled calculation saved as a .clc, loaded by the running server with LOADCLC and
+        /// calculated for a beam whose two load combinations give n (InternalForces.N) = 4 and 2.
+        /// The server takes the compiled path by itself: it keeps no trace of the run.
+        /// </summary>
+        public class OnTheServer : IClassFixture<CalcExeServer>
+        {
+            private readonly CalcExeServer Server;
+
+            public OnTheServer(CalcExeServer _Server)
+            {
+                Server = _Server;
+            }
+
+            [Fact]
+            public void LoadedClcAnswersCalculateCompiled()
+            {
+                TCalculation C = Build();
+                C.Variables["n"].ESA_ID = "InternalForces.N";
+                AssertCompiled(C.Compile());
+                string FileName = Server.Dir + "Compiled.clc";
+                using (var BW = new BinaryWriter(File.Create(FileName)))
+                {
+                    BW.Write(170005);
+                    C.SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
+                }
+
+                using (var S = new TClientSession(Server.Port))
+                {
+                    S.Send(1, "LOADLIBITEM", "0", "(:Material :ID C40 :E 35000 )");
+                    S.Send(2, "INITMEMBER", "1", "Beam.C1", "(:Section :ID 0 :X 0 :Y 0 :Z 0 )");
+                    S.Send(3, "LOADMEMBER", "2", "Beam.C1", "(:CrossSection :Name \"R2\" :@Material C40 )\r\n(:Load :ID 1 )\r\n(:Load :ID 2 )");
+                    S.Send(4, "LOADFORCES", "3", "Beam.C1", "(:Section :ID 0 )\r\n" +
+                        "(:InternalForces :ID 1 :N 4 :Vy 0 :Vz 0 :Mx 0 :My 0 :Mz 0 :IsCritical 0 )\r\n" +
+                        "(:InternalForces :ID 2 :N 2 :Vy 0 :Vz 0 :Mx 0 :My 0 :Mz 0 :IsCritical 0 )");
+                    S.Send(5, "LOADCLC", "4", FileName);
+                    for (int ID = 1; ID <= 5; ID++) S.Expect(ID, "DONE");
+
+                    S.Send(6, "CALCULATE", "0", "5", "Beam.C1", "ENU", "13");
+                    var Replies = S.Expect(6, "RESULT TRACE DONE");
+                    Assert.DoesNotContain("<Run ", Replies[1][2]);
+                    // The fast-parsing delimiters written plainly: ( ) : ; and space.
+                    string Plain = new string(Replies[0][2].Select(Ch => Ch >= '\uFDD0' && Ch <= '\uFDD4' ? "():; "[Ch - '\uFDD0'] : Ch).ToArray());
+                    Assert.Equal(new[] {
+                        "(:Res :S 0 :C 1 :V 30.000000;1;2.000000;6.000000; :VS \"k is three\"; :EWN ; )",
+                        "(:Res :S 0 :C 2 :V 5.000000;0;2.000000;6.000000; :VS \"k is three\"; :EWN ; )" },
+                        Plain.Split(new[] { "\r\n" }, StringSplitOptions.None));
+                }
+            }
         }
     }
 }

@@ -39,7 +39,8 @@ namespace Tests
             Port = ((IPEndPoint)L.LocalEndpoint).Port;
             L.Stop();
 
-            string Exe = typeof(CalcExe.TSession).Assembly.Location;
+            // The test run may shadow-copy assemblies one by one; the exe runs where it was built.
+            string Exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(typeof(CalcExe.TSession).Assembly.Location));
             bool Mono = Type.GetType("Mono.Runtime") != null;
             var PSI = new ProcessStartInfo(Mono ? "mono" : Exe, (Mono ? "\"" + Exe + "\" " : "") + "-Port:" + Port) { UseShellExecute = false };
             PSI.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -123,6 +124,17 @@ namespace Tests
                 Assert.True(DateTime.Now < Deadline && !ClosedByServer, "No DONE/ERROR for " + sID + "; got: " + string.Join(" | ", Replies));
                 Receive();
             }
+        }
+
+        /// <summary>
+        /// The replies to request ID, which must be of the given kinds (e.g. "RESULT DONE").
+        /// </summary>
+        public List<string[]> Expect(int ID, string Kinds)
+        {
+            var Replies = Until(ID);
+            string Got = string.Join(" ", Replies.Select(F => F[0]));
+            Assert.True(Got == Kinds, Got + ": " + string.Join(" | ", Replies.Select(F => string.Join("║", F))));
+            return Replies;
         }
 
         public string[] Reply(int ID, string Kind)
@@ -229,7 +241,7 @@ namespace Tests
             S.Send(6, "LOADMEMBERXML", "5", "Beam.B1", "<Geometry Height=\"0.5\" />");
             S.Send(7, "LOADFORCES", "6", "Beam.B1", Forces);
             S.Send(8, "LOADDEFORMATIONS", "7", "Beam.B1", Deformations);
-            for (int ID = 1; ID <= 8; ID++) Assert.Equal("DONE", S.Until(ID).Last()[0]);
+            for (int ID = 1; ID <= 8; ID++) S.Expect(ID, "DONE");
         }
 
         /// <summary>
@@ -238,7 +250,7 @@ namespace Tests
         private static string Values(string Line, bool Fast)
         {
             string Colon = Fast ? "\uFDD2" : ":", Semi = Fast ? "\uFDD3" : ";", Space = Fast ? "\uFDD4" : " ";
-            int V = Line.IndexOf(Colon + "V" + Space), EWN = Line.IndexOf(Colon + "EWN");
+            int V = Line.IndexOf(Colon + "V" + Space, StringComparison.Ordinal), EWN = Line.IndexOf(Colon + "EWN", StringComparison.Ordinal);
             return Line.Substring(V, EWN - V).Replace(Colon + "VS", "").Replace(Colon + "V", "").Replace(Space, "").Replace(Semi, ";");
         }
 
@@ -270,21 +282,19 @@ namespace Tests
                 LoadBeam(S, Server.Dir);
                 S.Send(10, "LOADCLC", "8", Server.ClcFile);
                 S.Send(11, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
-                Assert.Equal("DONE", S.Until(10).Last()[0]);
-                Assert.Equal("DONE", S.Until(11).Last()[0]);
+                S.Expect(10, "DONE");
+                S.Expect(11, "DONE");
 
                 foreach (int CLC in new[] { 10, 11 })
                 {
                     S.Send(20 + CLC, "CALCULATE", "0", CLC.ToString(), "Beam.B1", "ENU", "0");
-                    var Replies = S.Until(20 + CLC);
-                    Assert.Equal(new[] { "RESULT", "DONE" }, Replies.Select(F => F[0]));
+                    var Replies = S.Expect(20 + CLC, "RESULT DONE");
                     Assert.Equal(Expected, Results(Replies[0][2], true));
                 }
 
                 // With a trace level: the same results, then one traced run per section × combination.
                 S.Send(40, "CALCULATE", "0", "10", "Beam.B1", "13");
-                var Traced = S.Until(40);
-                Assert.Equal(new[] { "RESULT", "TRACE", "DONE" }, Traced.Select(F => F[0]));
+                var Traced = S.Expect(40, "RESULT TRACE DONE");
                 Assert.Equal(Expected, Results(Traced[0][2], true));
                 Assert.Equal(4, Traced[1][2].Split(new[] { "<Run " }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("Member=\"Beam.B1\" Place=\"1\" Combi=\"2\"", Traced[1][2]);
@@ -292,11 +302,12 @@ namespace Tests
                 S.Send(41, "GETLAYOUTNAMES", "10", "ENU");
                 Assert.StartsWith("Result|", S.Reply(41, "RESULT")[2]);
                 S.Send(42, "GETESAIDS", "11");
-                Assert.Subset(new HashSet<string>(S.Reply(42, "RESULT")[2].Split('|')), new HashSet<string> { "InternalForces.N", "CS.Material.E", "Beam.Geometry.Height" });
+                // The engine names them from IO through the aliases GenerateIO sets (CS = the beam's CrossSection).
+                Assert.Subset(new HashSet<string>(S.Reply(42, "RESULT")[2].Split('|')), new HashSet<string> { "IO.Beam.CrossSection.Material.E", "IO.Beam.Geometry.Height" });
 
                 // Results and trace written to the data cache folder, plainly delimited.
                 S.Send(43, "CALCULATE_EMD", "0", "11", "Beam.B1", "ENU", "13", "Out");
-                Assert.Equal("DONE", S.Until(43).Last()[0]);
+                S.Expect(43, "DONE");
                 Assert.Equal(Expected, Results(File.ReadAllText(Server.Dir + "Out.results", Encoding.Unicode), false));
                 Assert.Contains("<Run ", File.ReadAllText(Server.Dir + "Out.trace"));
             }
@@ -309,11 +320,10 @@ namespace Tests
             {
                 LoadBeam(S, Server.Dir);
                 S.Send(10, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
-                Assert.Equal("DONE", S.Until(10).Last()[0]);
+                S.Expect(10, "DONE");
 
                 S.Send(11, "GENERATEMFS", "0", "10", "Beam.B1", "0", "1", "0", "ENU", "13", "TRUE");
-                var Replies = S.Until(11);
-                Assert.Equal(new[] { "RESULT", "TRACE", "XMLOUTPUT", "DONE" }, Replies.Select(F => F[0]));
+                var Replies = S.Expect(11, "RESULT TRACE XMLOUTPUT DONE");
                 string[] Pages = Replies[0].Skip(2).ToArray();
                 Assert.NotEmpty(Pages);
                 foreach (string Page in Pages) Assert.Equal(0x464D4520u, BitConverter.ToUInt32(Convert.FromBase64String(Page), 40));
@@ -339,14 +349,15 @@ namespace Tests
                 S.Send(10, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
                 S.Send(11, "CALCULATE", "10", "10", "Beam.B1", "ENU", "0");
                 S.Send(12, "WAIT", "0", "11");
-                var ForWait = S.Until(12);
-                Assert.Equal(new[] { "DONE" }, ForWait.Select(F => F[0]));
-                Assert.Equal("RESULT", S.Until(11)[0][0]);      // received before WAIT's DONE
+                S.Expect(12, "DONE");
+                S.Expect(11, "RESULT DONE");      // received before WAIT's DONE
 
-                S.Send(13, "FOO", "0");
+                S.Send(13, "FOO");
                 Assert.Equal("Unknown request 'FOO' !", S.Reply(13, "ERROR")[2]);
                 S.Send(14, "CALCULATE", "0", "x", "Beam.B1", "ENU", "0");
                 S.Reply(14, "ERROR");
+                S.Send(24, "INITMEMBER", "0", "Beam.B2");
+                S.Reply(24, "ERROR");
                 S.Send(15, "CALCULATE", "0", "99", "Beam.B1", "ENU", "0");
                 Assert.Contains("000000099", S.Reply(15, "ERROR")[2]);
 

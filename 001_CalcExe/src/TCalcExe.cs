@@ -222,8 +222,9 @@ private void ProcessMessage(TSession Session,string Message)
    else // Priority commands should be able to cancel the requests processed by Task's
    {
     Task T;
+    int After;
 
-    if(Session.Tasks.TryGetValue(Convert.ToInt32(R.Params[0]),out T))
+    if(R.Params.Length>0 && int.TryParse(R.Params[0],out After) && Session.Tasks.TryGetValue(After,out T))
     {
      Task NextT=T.ContinueWith(prev=>ProcessRequest(R));
 

@@ -71,7 +71,7 @@ namespace CalcExe
     /// <summary>
     /// Stream layout: ID, results, Int32 count of sub-deformations, then key/object pairs.
     /// </summary>
-    public abstract class TDeformation : IResultHolder
+    public abstract class TDeformation : IResultHolder, IReflection, IStructure, IContent
     {
         public int ID;
         public Dictionary<string, TDeformation> SubDefs;

@@ -39,7 +39,7 @@ namespace Ralnotec
                     {
                         if (IO.ContainsPath(ESA_ID))
                         {
-                            Values[V.Index] = V.ConvertValue(IO[ESA_ID]);
+                            Values[V.Index] = V.ConvertValue(IO[ESA_ID, false]);
                             if (Context.ExtendedInfo)
                                 Context.Trace.TraceInfo(V.Name + " = " + ESA_ID + " = " + CF.ObjectToCompString(Values[V.Index], eOpType.Undefined));
                             Found = true;
