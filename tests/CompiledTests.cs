@@ -31,9 +31,6 @@ namespace Tests
             Area.Program = new TProgram(IL(new Return(1, new Multiple(W("w"), new VarPointer(Area.Variables["h"], null, Area)))));
             Box.UserFunctions[Area.UniqueName] = Area;
             C.UserClasses[Box.Name] = Box;
-            // A text result is saved only with its numeric result linked, as the editor links it.
-            var Label = (TString)C.Variables["label"];
-            Label.ResultProperties = new TResultProperties_String(Label) { Numeric = (TDouble)C.Variables["sum"] };
 
             C.Variables.AddVariable(new TObject("b"));
             C.Variables.AddVariable(new TDouble("area") { ESA_ID = "RESULT.5" });

@@ -49,16 +49,18 @@ namespace Tests
 
         public void Dispose()
         {
+            bool Exited = false;
             try
             {
                 using (var S = new TClientSession(Port)) S.Send(999999999, "EXIT");
-                Server.WaitForExit(20000);
+                Exited = Server.WaitForExit(20000);
             }
             finally
             {
                 if (!Server.HasExited) Server.Kill();
                 Directory.Delete(Dir, true);
             }
+            if (!Exited) throw new Exception("EXIT did not end the server.");
         }
     }
 
@@ -245,6 +247,28 @@ namespace Tests
         }
 
         /// <summary>
+        /// The same beam from files in the data cache folder, through the _EMD and _XML forms.
+        /// </summary>
+        private static void LoadBeamFromFiles(TClientSession S, string Dir)
+        {
+            File.WriteAllText(Dir + "Setup.emd", "(:Setup :Factor 2 )");
+            File.WriteAllText(Dir + "Materials.emd", "(:Material :ID C30 :E 30000 )");
+            File.WriteAllText(Dir + "Places.emd", Places);
+            File.WriteAllText(Dir + "Beam.emd", MemberData);
+            File.WriteAllText(Dir + "Geometry.xml", "<Geometry Height=\"0.5\" />");
+            File.WriteAllText(Dir + "InternalForces.emd", Forces);
+            File.WriteAllText(Dir + "Deformations.emd", Deformations);
+            S.Send(2, "LOADDATACACHE_EMD", "0", Dir, "Setup.emd");
+            S.Send(3, "LOADLIBITEM_EMD", "2", "Materials.emd");
+            S.Send(4, "INITMEMBER_EMD", "3", "Beam.B1", "Places.emd");
+            S.Send(5, "LOADMEMBER_EMD", "4", "Beam.B1", "Beam.emd");
+            S.Send(6, "LOADMEMBER_XML", "5", "Beam.B1", "Geometry.xml");
+            S.Send(7, "LOADFORCES_EMD", "6", "Beam.B1", "InternalForces.emd");
+            S.Send(8, "LOADDEFORMATIONS_EMD", "7", "Beam.B1", "Deformations.emd");
+            for (int ID = 2; ID <= 8; ID++) S.Expect(ID, "DONE");
+        }
+
+        /// <summary>
         /// The values of a result line, V then VS, with the plain or the fast-parsing delimiters.
         /// </summary>
         private static string Values(string Line, bool Fast)
@@ -314,13 +338,15 @@ namespace Tests
         }
 
         [Fact]
-        public void GenerateMFs_GivesEmfPages_OverTheSocketAndAsFiles()
+        public void FromFiles_GenerateMFs_GivesEmfPages_OverTheSocketAndAsFiles()
         {
             using (var S = new TClientSession(Server.Port))
             {
-                LoadBeam(S, Server.Dir);
+                LoadBeamFromFiles(S, Server.Dir);
                 S.Send(10, "LOADCLCFROMSTRING", "0", "Beam.clc", BuildCalculation().SaveToString());
                 S.Expect(10, "DONE");
+                S.Send(13, "CALCULATE", "0", "10", "Beam.B1", "ENU", "0");
+                Assert.Equal(Expected, Results(S.Reply(13, "RESULT")[2], true));
 
                 S.Send(11, "GENERATEMFS", "0", "10", "Beam.B1", "0", "1", "0", "ENU", "13", "TRUE");
                 var Replies = S.Expect(11, "RESULT TRACE XMLOUTPUT DONE");

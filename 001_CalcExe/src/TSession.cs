@@ -117,15 +117,20 @@ namespace CalcExe
 
         #region Data cache and library items
 
+        /// <summary>
+        /// Starts a new data cache in folder Dir (where the _EMD commands read and write, so it
+        /// ends with a separator): merging keeps a key's first value, so a second load into the
+        /// old cache would not change it.
+        /// </summary>
         public void LoadDataCache_Stream(string Dir, IEnumerable<string> Data)
         {
-            DataCache.DataCacheDir = Dir;
+            DataCache = new TDataCache { DataCacheDir = Dir };
             DataCache.LoadFromStream(Data);
         }
 
         public void LoadDataCache_EMD(string Dir, IEnumerable<string> RelFileNames)
         {
-            DataCache.DataCacheDir = Dir;
+            DataCache = new TDataCache { DataCacheDir = Dir };
             DataCache.LoadFromEMD(RelFileNames);
         }
 

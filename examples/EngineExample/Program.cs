@@ -60,7 +60,10 @@ namespace EngineExample
             C.Variables.AddVariable(new TDouble("i"));
             C.Variables.AddVariable(new TDouble("k"));
             C.Variables.AddVariable(new TDouble("sum") { ESA_ID = "RESULT.1" });
-            C.Variables.AddVariable(new TString("label") { ESA_ID = "RESULT.2" });
+            // A text result is reported with a numeric result; the editor links one before saving.
+            var Label = new TString("label") { ESA_ID = "RESULT.2" };
+            Label.ResultProperties = new TResultProperties_String(Label) { Numeric = (TDouble)C.Variables["sum"] };
+            C.Variables.AddVariable(Label);
             C.Variables.AddVariable(new TBoolean("ok") { ESA_ID = "RESULT.3" });
             C.Variables.AddVariable(new TDouble("root") { ESA_ID = "RESULT.4" });
             Func<string, VarPointer> V = Name => new VarPointer(C.Variables[Name], null, C);
