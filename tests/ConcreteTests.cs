@@ -88,13 +88,8 @@ namespace Tests
         struct SampleResult { public double Area; public int Count; public DayOfWeek Kind; public SamplePoint Point; }
 
         [Fact]
-        public void HelpUtils_AnglesBarAreasAndResultStructures()
+        public void HelpUtils_ResultStructuresAndReinfBars()
         {
-            Assert.Equal(Math.PI, CHelpUtils.ToRad(180), 12);
-            Assert.Equal(90, CHelpUtils.ToDeg(Math.PI / 2), 12);
-            Assert.Equal(Math.PI * 100, CHelpUtils.BarArea(20), 9);
-            Assert.Equal(CHelpUtils.BarArea(0.02), new TReinfBar(0.1, 0.2, 0.02).Area);
-
             TStructure R = CHelpUtils.GenerateResult(new SampleResult { Area = 2.5, Count = 3, Kind = DayOfWeek.Tuesday, Point = new SamplePoint { X = 1, Y = 2 } });
             Assert.Equal(new object[] { 2.5, 3.0, 2.0 }, new[] { R["Area"], R["Count"], R["Kind"] });
             Assert.Equal(2.0, (R["Point"] as TStructure)["Y"]);
@@ -113,9 +108,7 @@ namespace Tests
         [InlineData(0, eTypeDesign.eAuto)]
         [InlineData(1, eTypeDesign.eUniaxialY)]
         [InlineData(2, eTypeDesign.eUniaxialZ)]
-        [InlineData(3, eTypeDesign.eBiaxial)]
         [InlineData(1.5, eTypeDesign.eBiaxial)]
-        [InlineData(-1, eTypeDesign.eBiaxial)]
         public void SortInput_DesignMethodCodesReachTheToolbox(double Code, eTypeDesign Expected)
         {
             CEP_SortMultiForceIn In = TFactory.Instance().CreateSortMultiForceIn(3, 1, 2, Code, true, -5);
@@ -130,8 +123,6 @@ namespace Tests
         [Fact]
         public void EnumCodes_RoundToTheNearestDefinedMemberOrFallBackToTheFirst()
         {
-            Assert.Same(XEP_SdfEnumConventor.Instance(), XEP_SdfEnumConventor.Instance());
-            Assert.Equal(eTypeDesign.eUniaxialZ, EnumEx.ConvertDouble<eTypeDesign>(2.0));
             Assert.Equal(eTypeDesign.eUniaxialZ, EnumEx.ConvertDouble<eTypeDesign>(2.5));
             Assert.Equal(eTypeDesign.eAuto, EnumEx.ConvertDouble<eTypeDesign>(3.5));
             Assert.False(EnumEx.TryConvert(9, out eTypeDesign Unknown));

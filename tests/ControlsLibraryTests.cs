@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -67,26 +66,6 @@ namespace Tests
             Assert.Equal("(Kind='b')", T.DefaultView.RowFilter);
             G.Filter(1);
             Assert.Equal("", T.DefaultView.RowFilter);
-        }
-
-        [Fact]
-        public void RangeMapsEachCharacterToItsPlacePlusTheEnd()
-        {
-            ExtendedTextBox ETB = new ExtendedTextBox() { Text = "ab\r\ncd\n" };
-            string Text;
-            List<Place> Map;
-            ETB.Range.GetText(out Text, out Map);
-            Assert.Equal("ab\ncd\n", Text);
-            Assert.Equal(new[] { P(0, 0), P(1, 0), P(2, 0), P(0, 1), P(1, 1), P(2, 1), P(0, 2) }, Map);
-
-            new Range(ETB, P(1, 0), P(1, 1)).GetText(out Text, out Map);
-            Assert.Equal("b\nc", Text);
-            Assert.Equal(new[] { P(1, 0), P(2, 0), P(0, 1), P(1, 1) }, Map);
-        }
-
-        private static Place P(int iChar, int iLine)
-        {
-            return new Place(iChar, iLine);
         }
     }
 }

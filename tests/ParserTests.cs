@@ -16,6 +16,11 @@ namespace Tests
             return L;
         }
 
+        private static string At(Place P)
+        {
+            return "(" + P.iChar + "," + P.iLine + ")";
+        }
+
         [Fact]
         public void LexerGivesTokensWithPlacesValuesAndVisualComponentIds()
         {
@@ -25,7 +30,7 @@ namespace Tests
                 "STRING \"a b\" (12,0)-(17,0)", "OP ; (17,0)-(18,0)", "space \n (18,0)-(0,1)",
                 "VC →" + VCID.GetVCID(7) + "TEXT (0,1)-(4,1)", "OP ( (4,1)-(5,1)", "STRING \"hi\" (5,1)-(9,1)", "OP ) (9,1)-(10,1)",
                 "OP >= (11,1)-(13,1)", "NUMBER 2f (14,1)-(16,1)", "OP ; (16,1)-(17,1)", "remark // r\n (18,1)-(0,2)" },
-                L.TokenList.Select(T => T.Type + " " + T.ContentWithID + " " + T.Start + "-" + T.End));
+                L.TokenList.Select(T => T.Type + " " + T.ContentWithID + " " + At(T.Start) + "-" + At(T.End)));
 
             // The parser sees only significant tokens, with numbers and strings decoded.
             var Read = new List<string>();

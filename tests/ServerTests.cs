@@ -14,16 +14,19 @@ namespace Tests
 {
     /// <summary>
     /// The built CalcExe.exe started as the README says (a Mono child process under Mono) on a
-    /// free port, with a .clc file and a data folder for the _EMD commands; EXIT ends it.
+    /// free port (with further switches, if given), with a .clc file and a data folder for the _EMD
+    /// commands; EXIT ends it unless it has ended already.
     /// </summary>
     public class CalcExeServer : IDisposable
     {
         public readonly int Port;
         public readonly string Dir;
         public readonly string ClcFile;
-        private readonly Process Server;
+        public readonly Process Server;
 
-        public CalcExeServer()
+        public CalcExeServer() : this("") { }
+
+        internal CalcExeServer(string Args)
         {
             Dir = Path.Combine(Path.GetTempPath(), "ServerTests_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(Dir);
@@ -42,7 +45,7 @@ namespace Tests
             // The test run may shadow-copy assemblies one by one; the exe runs where it was built.
             string Exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(typeof(CalcExe.TSession).Assembly.Location));
             bool Mono = Type.GetType("Mono.Runtime") != null;
-            var PSI = new ProcessStartInfo(Mono ? "mono" : Exe, (Mono ? "\"" + Exe + "\" " : "") + "-Port:" + Port) { UseShellExecute = false };
+            var PSI = new ProcessStartInfo(Mono ? "mono" : Exe, (Mono ? "\"" + Exe + "\" " : "") + "-Port:" + Port + " " + Args) { UseShellExecute = false };
             PSI.EnvironmentVariables["MONO_IOMAP"] = "all";
             Server = Process.Start(PSI);
         }
@@ -52,7 +55,7 @@ namespace Tests
             bool Exited = false;
             try
             {
-                using (var S = new TClientSession(Port)) S.Send(999999999, "EXIT");
+                if (!Server.HasExited) using (var S = new TClientSession(Port)) S.Send(999999999, "EXIT");
                 Exited = Server.WaitForExit(20000);
             }
             finally

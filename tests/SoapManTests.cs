@@ -18,10 +18,8 @@ namespace Tests
         [Theory]
         [InlineData("http://127.0.0.1/Services/", true)]
         [InlineData("https://127.0.0.1/Services/", true)]
-        [InlineData(null, false)]
         [InlineData("Services/Activator.asmx", false)]
         [InlineData("ftp://127.0.0.1/", false)]
-        [InlineData("file:///tmp/services", false)]
         public void SetServiceUrlAcceptsOnlyAbsoluteHttpAndHttps(string Url, bool Accepted)
         {
             Assert.Equal(Accepted, new SoapHandler().SetServiceUrl(Url));

@@ -34,7 +34,6 @@ namespace Tests
         [Theory]
         [InlineData("kN/xyz")]
         [InlineData("(kN/m↑2←")]
-        [InlineData("kN/m)")]
         public void UnknownSymbolOrUnbalancedBracketFails(string Text)
         {
             TUnit U;

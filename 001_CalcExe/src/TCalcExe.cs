@@ -34,7 +34,11 @@ private void TCalcExe_FormClosing(object sender,FormClosingEventArgs e)
 //-------------------------------------------------------------------------------
 private void TCalcExe_Shown(object sender,EventArgs e)
 {
- if(Program.HideWindow) SF.ShowWindow(Handle,SF.SW_HIDE);
+ if(Program.HideWindow)
+ {
+  try { SF.ShowWindow(Handle,SF.SW_HIDE); }
+  catch(TypeLoadException) { BeginInvoke(new Action(Hide)); } // Mono has no user32 ShowWindow
+ }
 }
 //-------------------------------------------------------------------------------
 private void MainTimer_Tick(object sender,EventArgs e)
@@ -194,6 +198,7 @@ private void OnDataReceived(IAsyncResult asyn)
 
    if(!Session.IsClosed) Session.Socket.BeginReceive(Session.Data,0,Session.Data.Length,SocketFlags.None,OnDataReceived,Session);
   }
+  else if(Program.CloseSessions) Session.Close(); // the client has gone
  }
  catch(Exception E)
  {

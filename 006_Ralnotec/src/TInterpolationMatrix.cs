@@ -2,15 +2,12 @@ namespace Ralnotec
 {
     /// <summary>
     /// Object made by the script's "new InterpolationMatrix(x)" (OE_Calculation). Only that
-    /// constructor is called in this tree, so only the number it is given is kept.
+    /// constructor is called in this tree and nothing reads the object, so it keeps nothing.
     /// </summary>
     public class TInterpolationMatrix
     {
-        public double Value;
-
         public TInterpolationMatrix(double _Value)
         {
-            Value = _Value;
         }
     }
 }

@@ -124,11 +124,6 @@ namespace Ralnotec
             Records.Add(new TMFRecord(eMetafileRecord.DrawRectangle) { Pen = P, Rect = new RectangleF(X, Y, Width, Height), Bounds = new RectangleF(X - W, Y - W, Width + 2 * W, Height + 2 * W) });
         }
 
-        public void DrawRectangle(Pen P, RectangleF R)
-        {
-            DrawRectangle(P, R.X, R.Y, R.Width, R.Height);
-        }
-
         public void FillRectangle(Brush B, float X, float Y, float Width, float Height)
         {
             Records.Add(new TMFRecord(eMetafileRecord.FillRectangle) { Brush = B, Rect = new RectangleF(X, Y, Width, Height), Bounds = new RectangleF(X, Y, Width, Height) });
@@ -137,14 +132,6 @@ namespace Ralnotec
         public void FillRectangle(Brush B, RectangleF R)
         {
             FillRectangle(B, R.X, R.Y, R.Width, R.Height);
-        }
-
-        /// <summary>
-        /// Plays every record onto G (in CF.GrUnit).
-        /// </summary>
-        internal void Play(Graphics G)
-        {
-            TMFRecord.Play(G, Records);
         }
 
         internal static SizeF NaturalSize(Image I)

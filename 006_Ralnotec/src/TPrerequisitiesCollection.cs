@@ -70,10 +70,5 @@ namespace Ralnotec
             CLC = _CLC;
             Type = _Type;
         }
-
-        public override string ToString()
-        {
-            return CLC + " (" + Type.ToString() + ")";
-        }
     }
 }

@@ -26,10 +26,5 @@ namespace ControlsLibrary
 		{
 			return P2 < P1;
 		}
-
-		public override string ToString()
-		{
-			return "(" + iChar + "," + iLine + ")";
-		}
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Collections;
 using System.Xml;
 
 namespace Ralnotec.Graph
@@ -34,27 +33,6 @@ namespace Ralnotec.Graph
             YGrid = new TGraph_Grid(this, false);
             Caption = new TGraph_Caption(this);
             Legend = new TGraph_Legend(this);
-        }
-
-        public TGraph_Line AddLine(IList Points, string Description, Pen Pen)
-        {
-            var L = new TGraph_Line(this, CF.ToPointF(Points), Description, Pen);
-            Data.Add(L);
-            return L;
-        }
-
-        public TGraph_Point AddPoint(object Point, Pen Pen, ePointStyle Style)
-        {
-            var P = new TGraph_Point(this, CF.ToPointF(Point), Pen, Style);
-            Data.Add(P);
-            return P;
-        }
-
-        public IVisualComponent Draw(double Width, double Height)
-        {
-            this.Width = (float)Width;
-            this.Height = (float)Height;
-            return this;
         }
 
         /// <summary>

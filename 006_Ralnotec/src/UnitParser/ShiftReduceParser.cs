@@ -25,9 +25,8 @@ namespace Ralnotec.UnitParser
         private State FsaState;
         private PushdownPrefixState<State> StateStack = new PushdownPrefixState<State>();
 
-        private int errorToken, endOfFileToken;
+        private int endOfFileToken;
 
-        private string[] nonTerminals;
         private State[] states;
         private Rule[] rules;
 
@@ -50,15 +49,19 @@ namespace Ralnotec.UnitParser
             this.states = states;
         }
 
+        /// <summary>
+        /// The error token is not kept: without error recovery nothing reads it.
+        /// </summary>
         protected void InitSpecialTokens(int err, int end)
         {
-            errorToken = err;
             endOfFileToken = end;
         }
 
+        /// <summary>
+        /// The names would only serve error messages, which Parse does not give, so they are not kept.
+        /// </summary>
         protected void InitNonTerminals(string[] names)
         {
-            nonTerminals = names;
         }
 
         protected void Accept()

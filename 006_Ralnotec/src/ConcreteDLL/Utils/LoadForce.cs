@@ -17,7 +17,8 @@ namespace Ralnotec.ConcreteDLL.Utils
         /// </summary>
         public double BiaxCoef = 1.0;
         /// <summary>
-        /// Counts only when the array's IsMaximalCompressionPortionValid is set.
+        /// Set for every force of the array at once, which marks the array's
+        /// IsMaximalCompressionPortionValid.
         /// </summary>
         public double CompressionPortion;
         /// <summary>
