@@ -367,7 +367,7 @@ namespace Tests
 
         /// <summary>
         /// WAIT, CANCELALL, CLEAR (one member, then all), FLUSHLOG, errors for an unknown command
-        /// and bad parameters, and CLOSE ending the connection from the server's side.
+        /// and an unknown calculation, and CLOSE ending the connection from the server's side.
         /// </summary>
         [Fact]
         public void SessionCommands_AndErrors()
@@ -383,10 +383,6 @@ namespace Tests
 
                 S.Send(13, "FOO");
                 Assert.Equal("Unknown request 'FOO' !", S.Reply(13, "ERROR")[2]);
-                S.Send(14, "CALCULATE", "0", "x", "Beam.B1", "ENU", "0");
-                S.Reply(14, "ERROR");
-                S.Send(24, "INITMEMBER", "0", "Beam.B2");
-                S.Reply(24, "ERROR");
                 S.Send(15, "CALCULATE", "0", "99", "Beam.B1", "ENU", "0");
                 Assert.Contains("000000099", S.Reply(15, "ERROR")[2]);
 

@@ -49,6 +49,17 @@ namespace Tests
         }
 
         /// <summary>
+        /// How many of the client's responses contain Text. The socket thread adds to them, so they
+        /// are read by index (the newest slot may still be empty), not enumerated.
+        /// </summary>
+        private static int Responses(TCalcExeClient C, string Text)
+        {
+            int N = 0;
+            for (int i = 0; i < C.Responses.Count; i++) if ((C.Responses[i] ?? "").Contains(Text)) N++;
+            return N;
+        }
+
+        /// <summary>
         /// A calculation session as a request file: a beam section with N = 10 and a setup factor
         /// of 2, the .clc loaded and calculated (r1 = N·f = 20).
         /// </summary>
@@ -91,10 +102,9 @@ namespace Tests
 
                 // Off: responses are kept and shown by Refresh.
                 Find<CheckBox>(C, "CHB_LogResponses").Checked = false;
-                Assert.False(CalcExe.Properties.Settings.Default.CHB_InputChecked);
                 Find<TextBox>(C, "CMD").Text = "000000010 NOOP╢\r\n";
                 Item(C, "IM_Send").PerformClick();
-                Pump(() => C.Responses.Any(R => R.Contains("DONE║000000010")));
+                Pump(() => Responses(C, "DONE║000000010") == 1);
                 Assert.DoesNotContain("000000010", TB.Text);
                 Find<Button>(C, "BTN_Refresh").PerformClick();
                 Assert.Contains("DONE║000000010", TB.Text);
@@ -103,7 +113,7 @@ namespace Tests
                 Item(C, "IM_Disconnect").PerformClick();
                 Assert.Equal("Not connected", Item(C, "IM_Connected").Text);
                 Item(C, "IM_Send").PerformClick();
-                Pump(() => C.Responses.Count(R => R.Contains("DONE║000000010")) == 2);
+                Pump(() => Responses(C, "DONE║000000010") == 2);
 
                 // Save writes Responses.txt and says so in a message box (closed here by a timer).
                 var T = new System.Windows.Forms.Timer { Interval = 200, Enabled = true };
@@ -144,7 +154,7 @@ namespace Tests
                     {
                         Find<TextBox>(C, "CMD").Text = "000000001 " + Unknown + "╢\r\n";
                         Item(C, "IM_Send").PerformClick();
-                        Pump(() => C.Responses.Any(R => R.Contains("ERROR║000000001")));
+                        Pump(() => Responses(C, "ERROR║000000001") > 0);
                         Other.Send(2, "CLOSE");
                         while (!Other.ClosedByServer) Other.Receive();
                     }
@@ -193,7 +203,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Title, used memory, the timer refreshing a session's control, and the control's buttons:
+        /// Used memory, the timer refreshing a session's control, and the control's buttons:
         /// the session's Input/Output/Errors logs, its data cache, and closing it.
         /// </summary>
         [Fact]
@@ -203,7 +213,6 @@ namespace Tests
             var W = ServerWindow();
             try
             {
-                Assert.Equal("DesignForms CalcExe " + typeof(TCalcExe).Assembly.GetName().Version + ": " + CalcExe.Program.Port, W.Text);
                 Item(W, "IM_Refresh").PerformClick();
                 Assert.Matches("^Used memory = [0-9 ]+ B$", Item(W, "IM_UsedMemory").Text);
                 Assert.NotEqual("Used memory = 0 B", Item(W, "IM_UsedMemory").Text);

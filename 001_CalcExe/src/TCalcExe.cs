@@ -34,11 +34,7 @@ private void TCalcExe_FormClosing(object sender,FormClosingEventArgs e)
 //-------------------------------------------------------------------------------
 private void TCalcExe_Shown(object sender,EventArgs e)
 {
- if(Program.HideWindow)
- {
-  try { SF.ShowWindow(Handle,SF.SW_HIDE); }
-  catch(TypeLoadException) { BeginInvoke(new Action(Hide)); } // Mono has no user32 ShowWindow
- }
+ if(Program.HideWindow) try { SF.ShowWindow(Handle,SF.SW_HIDE); } catch(TypeLoadException) { BeginInvoke(new Action(Hide)); } // Mono has no user32 ShowWindow
 }
 //-------------------------------------------------------------------------------
 private void MainTimer_Tick(object sender,EventArgs e)
@@ -120,11 +116,11 @@ private void OnClientConnect(IAsyncResult asyn)
   Session=new TSession(MainListeningSocket.EndAccept(asyn));
   Session.SessionControl=new TSessionControl(Session);
 
+  MainPanel.Invoke(new Action(()=>MainPanel.Controls.Add(Session.SessionControl))); // before the first receive, which may close the session
+
   Session.Socket.BeginReceive(Session.Data,0,Session.Data.Length,SocketFlags.None,OnDataReceived,Session);
 
   if(Program.TraceIO) Session.Input.Add(SF.TimeStamp+"Connected");
-
-  MainPanel.Invoke(new Action(()=>MainPanel.Controls.Add(Session.SessionControl)));
 
   MainListeningSocket.BeginAccept(OnClientConnect,null);
  }
@@ -227,9 +223,8 @@ private void ProcessMessage(TSession Session,string Message)
    else // Priority commands should be able to cancel the requests processed by Task's
    {
     Task T;
-    int After;
 
-    if(R.Params.Length>0 && int.TryParse(R.Params[0],out After) && Session.Tasks.TryGetValue(After,out T))
+    if(R.Params.Length>0 && int.TryParse(R.Params[0],out int After) && Session.Tasks.TryGetValue(After,out T))
     {
      Task NextT=T.ContinueWith(prev=>ProcessRequest(R));
 

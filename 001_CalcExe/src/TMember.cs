@@ -755,42 +755,30 @@ namespace CalcExe
         }
 
         /// <summary>
-        /// Same record scheme as the 1D loader, with "Point" selecting the place. TDeformation2D
-        /// keeps only the ID, so the values of each record are skipped.
+        /// Same records as the 1D loader, with "Point" selecting the place. TDeformation2D keeps
+        /// only the ID, so a record's values are not read.
         /// </summary>
         private void LoadDeformations2D(String Data)
         {
-            int Position = 1;
             int PlaceID = -1, ID = 0;
-            int tt = 0;
-            while (Position < Data.Length)
+            foreach (String Record in Data.Split(new[] { "(:" }, StringSplitOptions.RemoveEmptyEntries))
             {
-                int ttt = Position + 1;
-                while (Data[Position] != ' ') Position++;
-                string Key = Data.Substring(ttt, Position - ttt);
-                switch (Key)
+                String[] Words = Record.Split(' ');
+                switch (Words[0])
                 {
                     case "Point":
-                        Position += 5;
-                        tt = Position;
-                        while (Data[Position] != ' ') Position++;
-                        PlaceID = Convert.ToInt32(Data.Substring(tt, Position - tt));
+                        PlaceID = Convert.ToInt32(Words[2]);
                         break;
                     case "Deformations":
-                        Position += 5;
-                        tt = Position;
-                        while (Data[Position] != ' ') Position++;
-                        ID = Convert.ToInt32(Data.Substring(tt, Position - tt));
+                        ID = Convert.ToInt32(Words[2]);
                         Places[PlaceID].Deformations[ID] = new TDeformation2D(ID);
                         break;
                     default:
                         if (Places[PlaceID].Deformations[ID].SubDefs == null)
                             Places[PlaceID].Deformations[ID].SubDefs = new Dictionary<string, TDeformation>();
-                        Places[PlaceID].Deformations[ID].SubDefs[Key] = new TDeformation2D(ID);
+                        Places[PlaceID].Deformations[ID].SubDefs[Words[0]] = new TDeformation2D(ID);
                         break;
                 }
-                while (Position < Data.Length && Data[Position] != ')') Position++;
-                while (Position < Data.Length && Data[Position] != ':') Position++;
             }
         }
         #endregion

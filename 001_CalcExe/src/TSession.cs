@@ -201,8 +201,7 @@ namespace CalcExe
 
         public void LoadMember_General_EMD(string MemberID, IEnumerable<string> RelFileNames)
         {
-            TMember M = GetMember(MemberID);
-            foreach (string FileName in RelFileNames) M.LoadGeneralFromEMD(DataCache, DataCache.DataCacheDir + FileName);
+            LoadMember_General_Stream(MemberID, RelFileNames.Select(FileName => File.ReadAllText(DataCache.DataCacheDir + FileName)));
         }
 
         public void LoadMember_GeneralXML_Stream(string MemberID, IEnumerable<string> Data)
@@ -213,8 +212,7 @@ namespace CalcExe
 
         public void LoadMember_General_XML(string MemberID, IEnumerable<string> RelFileNames)
         {
-            TMember M = GetMember(MemberID);
-            foreach (string FileName in RelFileNames) M.LoadGeneralFromXML(DataCache, DataCache.DataCacheDir + FileName);
+            LoadMember_GeneralXML_Stream(MemberID, RelFileNames.Select(FileName => File.ReadAllText(DataCache.DataCacheDir + FileName)));
         }
 
         private TMember GetMember(string MemberID)

@@ -16,7 +16,7 @@ namespace Ralnotec
             }
             set
             {
-                _DefaultValue = Convert.ToBoolean(value, CultureInfo.InvariantCulture);
+                _DefaultValue = (bool)ConvertValue(value);
                 NotifyPropertyChanged("DefaultValue");
             }
         }
@@ -51,24 +51,7 @@ namespace Ralnotec
 
         internal override void GetCode(TCSCompileContext Context, bool AddModifier, bool AddType, bool Value, bool Semicolon)
         {
-            if (AddModifier)
-            {
-                Context.SB.Append(Modifier.ToString().ToLower() + " ");
-            }
-            if (AddType)
-            {
-                Context.SB.Append("bool ");
-            }
-            Context.SB.Append(Name);
-            if (Value)
-            {
-                Context.SB.Append(_DefaultValue ? " = true" : " = false");
-            }
-            if (Semicolon)
-            {
-                Context.SB.Append(";");
-                Context.SB.AppendLine();
-            }
+            GetCode(Context, AddModifier, AddType ? "bool " : null, Value ? (_DefaultValue ? " = true" : " = false") : null, Semicolon);
         }
 
         public override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)

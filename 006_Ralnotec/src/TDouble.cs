@@ -19,7 +19,7 @@ namespace Ralnotec
             }
             set
             {
-                _DefaultValue = Convert.ToDouble(value, CultureInfo.InvariantCulture);
+                _DefaultValue = (double)ConvertValue(value);
                 NotifyPropertyChanged("DefaultValue");
             }
         }
@@ -90,24 +90,7 @@ namespace Ralnotec
 
         internal override void GetCode(TCSCompileContext Context, bool AddModifier, bool AddType, bool Value, bool Semicolon)
         {
-            if (AddModifier)
-            {
-                Context.SB.Append(Modifier.ToString().ToLower() + " ");
-            }
-            if (AddType)
-            {
-                Context.SB.Append("double ");
-            }
-            Context.SB.Append(Name);
-            if (Value)
-            {
-                Context.SB.Append(" = " + DoubleCode(_DefaultValue));
-            }
-            if (Semicolon)
-            {
-                Context.SB.Append(";");
-                Context.SB.AppendLine();
-            }
+            GetCode(Context, AddModifier, AddType ? "double " : null, Value ? " = " + DoubleCode(_DefaultValue) : null, Semicolon);
         }
 
         /// <summary>

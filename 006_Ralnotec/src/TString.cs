@@ -69,24 +69,7 @@ namespace Ralnotec
         /// </summary>
         internal override void GetCode(TCSCompileContext Context, bool AddModifier, bool AddType, bool Value, bool Semicolon)
         {
-            if (AddModifier)
-            {
-                Context.SB.Append(Modifier.ToString().ToLower() + " ");
-            }
-            if (AddType)
-            {
-                Context.SB.Append("string ");
-            }
-            Context.SB.Append(Name);
-            if (Value)
-            {
-                Context.SB.Append(" = @\"" + (_DefaultValue ?? "").Replace("\"", "\"\"") + "\"");
-            }
-            if (Semicolon)
-            {
-                Context.SB.Append(";");
-                Context.SB.AppendLine();
-            }
+            GetCode(Context, AddModifier, AddType ? "string " : null, Value ? " = @\"" + (_DefaultValue ?? "").Replace("\"", "\"\"") + "\"" : null, Semicolon);
         }
 
         public override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)

@@ -145,6 +145,23 @@ namespace Ralnotec
         internal abstract void GetCode(TCSCompileContext Context, bool AddModifier, bool AddType, bool Value, bool Semicolon);
 
         /// <summary>
+        /// The body of GetCode for a C# Type and a ValueCode such as " = 2.5d"; each is left out
+        /// when null.
+        /// </summary>
+        private protected void GetCode(TCSCompileContext Context, bool AddModifier, string Type, string ValueCode, bool Semicolon)
+        {
+            if (AddModifier)
+            {
+                Context.SB.Append(Modifier.ToString().ToLower() + " ");
+            }
+            Context.SB.Append(Type).Append(Name).Append(ValueCode);
+            if (Semicolon)
+            {
+                Context.SB.AppendLine(";");
+            }
+        }
+
+        /// <summary>
         /// Writes the shared record: name, ESA ID, modifier, descriptions, local names.
         /// Subclasses write their type tag first and their own data after it.
         /// </summary>
@@ -303,11 +320,6 @@ namespace Ralnotec
             {
                 BW.Write(S ?? "");
             }
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 }

@@ -1,79 +1,16 @@
 namespace CalcExe.Properties {
 	/// <summary>
-	///   A strongly-typed resource class, for looking up localized strings, etc.
+	///   The tool bar icons of the server and client windows (blank placeholders).
 	/// </summary>
-	[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-	[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 	internal class Resources {
-		private static global::System.Resources.ResourceManager resourceMan;
-		private static global::System.Globalization.CultureInfo resourceCulture;
-		internal Resources() {
-		}
-		internal static global::System.Resources.ResourceManager ResourceManager {
-			get {
-				if (object.ReferenceEquals(resourceMan, null)) {
-					global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("CalcExe.Properties.Resources", typeof(Resources).Assembly);
-					resourceMan = temp;
-				}
-				return resourceMan;
-			}
-		}
-		internal static global::System.Globalization.CultureInfo Culture {
-			get {
-				return resourceCulture;
-			}
-			set {
-				resourceCulture = value;
-			}
-		}
+		private static readonly global::System.Resources.ResourceManager ResourceManager = new global::System.Resources.ResourceManager("CalcExe.Properties.Resources", typeof(Resources).Assembly);
 
-		internal static global::System.Drawing.Bitmap Debug {
-			get {
-				object obj = ResourceManager.GetObject("Debug", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap Refresh {
-			get {
-				object obj = ResourceManager.GetObject("Refresh", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap NewDocumentHS {
-			get {
-				object obj = ResourceManager.GetObject("NewDocumentHS", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap Open {
-			get {
-				object obj = ResourceManager.GetObject("Open", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap Save {
-			get {
-				object obj = ResourceManager.GetObject("Save", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap Play {
-			get {
-				object obj = ResourceManager.GetObject("Play", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
-
-		internal static global::System.Drawing.Bitmap Disconnect {
-			get {
-				object obj = ResourceManager.GetObject("Disconnect", resourceCulture);
-				return ((global::System.Drawing.Bitmap)(obj));
-			}
-		}
+		internal static global::System.Drawing.Bitmap Debug => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Debug");
+		internal static global::System.Drawing.Bitmap Refresh => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Refresh");
+		internal static global::System.Drawing.Bitmap NewDocumentHS => (global::System.Drawing.Bitmap)ResourceManager.GetObject("NewDocumentHS");
+		internal static global::System.Drawing.Bitmap Open => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Open");
+		internal static global::System.Drawing.Bitmap Save => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Save");
+		internal static global::System.Drawing.Bitmap Play => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Play");
+		internal static global::System.Drawing.Bitmap Disconnect => (global::System.Drawing.Bitmap)ResourceManager.GetObject("Disconnect");
 	}
 }
