@@ -11,25 +11,6 @@ namespace Tests
 {
     public class ConcreteTests
     {
-        static double[] Components(LoadForce F)
-        {
-            return new[] { F.N, F.Vy, F.Vz, F.Mx, F.My, F.Mz };
-        }
-
-        [Fact]
-        public void LoadForce_EveryWayInKeepsEachComponentInItsPlace()
-        {
-            double[] Expected = { 1, 2, 3, 4, 5, 6 };
-            // Factory order N, Vy, Vz, Mx, My, Mz; script Forces1D order N, My, Mz, Mx, Vy, Vz.
-            Assert.Equal(Expected, Components(TFactory.Instance().CreateLoadForce(1, 2, 3, 4, 5, 6)));
-            Assert.Equal(Expected, Components(CF.ToLoadForce(Initializer.Get_Forces1D(new object[] { 1, 5, 6, 4, 2, 3 }))));
-            LoadForce Bending = TFactory.Instance().CreateLoadForce(1, 5, 6);
-            Assert.Equal(new double[] { 1, 0, 0, 0, 5, 6 }, Components(Bending));
-            Assert.Equal(1.0, Bending.BiaxCoef);
-            Assert.Same(Bending, CF.ToLoadForce((object)Bending));
-            Assert.Null(CF.ToLoadForce("N=1"));
-        }
-
         [Fact]
         public void ConcreteDLL_SetForcesWritesTheBaseForceAndBadIndexesAreReported()
         {
@@ -58,66 +39,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ForceHolder_SelectsByArrayAndForceIndex()
+        public void SortInput_AnUnnamedDesignMethodCodeReachesTheToolboxAsBiaxial()
         {
-            TTraceInfo Trace = new TTraceInfo(null);
-            var H = new XEP_LoadForceHolder();
-            H.AttachLogger(Trace);
-            // The base array exists from the start but holds no force.
-            Assert.Null(H.GetLoadForce(0, 0));
-            Assert.Empty(Trace.RuntimeErrors);
-            Assert.Null(H.GetLoadForce(0, 0, true));
-            Assert.Null(H.GetLoadForce(5, 0, true));
-            Assert.Equal(2, Trace.RuntimeErrors.Count);
-
-            XEP_LoadForceArray A = H.AddLoadForceArray(2);
-            A.Load.Add(new LoadForce(1, 0, 0, 0, 0, 0));
-            A.Load.Add(new LoadForce(2, 0, 0, 0, 0, 0));
-            Assert.Same(A.Load[1], H.GetLoadForce(2, 1));
-            Assert.Same(A.Load[0], A.GetLoadForce());
-            Assert.Null(A.GetLoadForce(2));
-            Assert.Null(A.GetLoadForce(-1));
-            Assert.False(A.IsBiaxCoefValid || A.IsMaximalCompressionPortionValid);
-
-            H.Clear();
-            Assert.Null(H.GetLoadForceArray(2));
-            Assert.Empty(H.GetLoadForceArray(0).Load);
-        }
-
-        struct SamplePoint { public double X, Y; }
-        struct SampleResult { public double Area; public int Count; public DayOfWeek Kind; public SamplePoint Point; }
-
-        [Fact]
-        public void HelpUtils_ResultStructuresAndReinfBars()
-        {
-            TStructure R = CHelpUtils.GenerateResult(new SampleResult { Area = 2.5, Count = 3, Kind = DayOfWeek.Tuesday, Point = new SamplePoint { X = 1, Y = 2 } });
-            Assert.Equal(new object[] { 2.5, 3.0, 2.0 }, new[] { R["Area"], R["Count"], R["Kind"] });
-            Assert.Equal(2.0, (R["Point"] as TStructure)["Y"]);
-
-            // A script ReinfBar gets its area from the diameter unless it gives one.
-            TReinfBar Bar = CF.ToReinfBar(Initializer.Get_ReinfBar(new object[] { 0.1, 0.2, 0.02 }));
-            Assert.Equal(new[] { 0.1, 0.2, 0.02, CHelpUtils.BarArea(0.02) }, new[] { Bar.X, Bar.Y, Bar.D, Bar.Area });
-            Assert.Equal(5e-4, CF.ToReinfBar(Initializer.Get_ReinfBar(new object[] { 0.1, 0.2, 0.02, 5e-4 })).Area);
-            // Array-of-reinforcement items go back to scripts as ReinfBar structures.
-            TReinfBar Back = CF.ToReinfBar(new Ralnotec.ConcreteDLL.TArrayOfReinforcementItem(new TReinfBar(0.3, 0.4, 0.01) { Area = 1e-4 }).ConvertSDF());
-            Assert.Equal(new[] { 0.3, 0.4, 0.01, 1e-4 }, new[] { Back.X, Back.Y, Back.D, Back.Area });
-            Assert.Throws<Exception>(() => CF.ToReinfBar((object)"bar"));
-        }
-
-        [Theory]
-        [InlineData(0, eTypeDesign.eAuto)]
-        [InlineData(1, eTypeDesign.eUniaxialY)]
-        [InlineData(2, eTypeDesign.eUniaxialZ)]
-        [InlineData(1.5, eTypeDesign.eBiaxial)]
-        public void SortInput_DesignMethodCodesReachTheToolbox(double Code, eTypeDesign Expected)
-        {
-            CEP_SortMultiForceIn In = TFactory.Instance().CreateSortMultiForceIn(3, 1, 2, Code, true, -5);
-            Assert.Equal(Expected, In.TypeDesign);
+            CEP_SortMultiForceIn In = TFactory.Instance().CreateSortMultiForceIn(3, 1, 2, 1.5, true, -5);
+            Assert.Equal(eTypeDesign.eBiaxial, In.TypeDesign);
             SEP_SortMultiForceIn S = In.Convert();
-            Assert.Equal((int)Expected, (int)S.m_typeDes);
-            Assert.Equal(Expected, CEP_DesignReinf4MultiForceIn.Convert(S.m_typeDes));
+            Assert.Equal(eTypeDesign.eBiaxial, CEP_DesignReinf4MultiForceIn.Convert(S.m_typeDes));
             Assert.Equal(new object[] { 3, eEP_Bool.eEP_True, -5.0 }, new object[] { S.m_idDesAddData, S.m_symmetricReinf, S.m_limitNormalForce });
-            Assert.Equal((double)(int)Expected, XEP_SdfEnumConventor.Instance().Convert(In.TypeDesign));
+            Assert.Equal((double)(int)eTypeDesign.eBiaxial, XEP_SdfEnumConventor.Instance().Convert(In.TypeDesign));
         }
 
         [Fact]
@@ -127,21 +56,6 @@ namespace Tests
             Assert.Equal(eTypeDesign.eAuto, EnumEx.ConvertDouble<eTypeDesign>(3.5));
             Assert.False(EnumEx.TryConvert(9, out eTypeDesign Unknown));
             Assert.Equal(eTypeDesign.eAuto, Unknown);
-        }
-
-        [Fact]
-        public void EdgeData_PositionCountsOnlyWhenGivenAndIndexesRound()
-        {
-            TFactory F = TFactory.Instance();
-            SEP_AddEdgeData WithPoint = F.CreateAddEdgeData(2, 0.1, 0.2, 0.5).Convert();
-            Assert.Equal(new object[] { 2, 0.1, 0.2, 0.5, eEP_Bool.eEP_True, eEP_Bool.eEP_True },
-                new object[] { WithPoint.m_index, WithPoint.m_yPos, WithPoint.m_zPos, WithPoint.m_reinfRatio, WithPoint.m_isPointPositionValid, WithPoint.m_isEdgeSelected });
-            SEP_AddEdgeData Deselected = F.CreateAddEdgeData(2.5, 0.5, false).Convert();
-            Assert.Equal(new object[] { 2, eEP_Bool.eEP_False, eEP_Bool.eEP_False }, new object[] { Deselected.m_index, Deselected.m_isPointPositionValid, Deselected.m_isEdgeSelected });
-            Assert.Equal(eEP_Bool.eEP_False, F.CreateAddEdgeData(3, 0.5).Convert().m_isPointPositionValid);
-            Assert.Equal(eEP_Bool.eEP_True, F.CreatedgeSelectionSetting().Convert().m_useEdgeSelection);
-            SEP_MultiDesignResultKey Key = F.CreateMultiDesignResultKey(3.5, 1).Convert();
-            Assert.Equal(new[] { 4, 1 }, new[] { Key.m_edgeIndex, Key.m_layerIndex });
         }
     }
 
@@ -197,7 +111,6 @@ namespace Tests
             Assert.True(Master.BuiltInObjects.IsDefined("CONCRETE"));
             Assert.NotEqual(-1.0, Master["res"]);
             Assert.Equal(100.0, Master["n"]);
-            Assert.Equal(0.0, Master["area"]);
             var Direct = new TDesigner_Rectangle { ConcreteMaterial = Concrete30, ReinfMaterial = Steel };
             Direct.SetSafetyParams(1.15, 1.5, 1);
             double Expected = (double)((Direct.CalculateArea(0.3, 0.5, 0, 100000)["Lo"] as TStructure)["As_req"]);

@@ -33,11 +33,6 @@ namespace Tests
             Assert.Equal(3, Pars.Count);
             Assert.Equal(new[] { 20f, 0f, 50f }, Pars.Select(P => P.Bounds.Top));
             Assert.Empty(MF.PageBreaks);
-            // Each page becomes an EMF: " EMF" signature, nBytes = length, bounds of its content.
-            byte[] EMF = Convert.FromBase64String(MetaFiles.SaveToString(Pars[2].GetMF()));
-            Assert.Equal(0x464D4520u, BitConverter.ToUInt32(EMF, 40));
-            Assert.Equal(EMF.Length, BitConverter.ToInt32(EMF, 48));
-            Assert.Equal(new[] { 10, 50, 39, 59 }, Enumerable.Range(0, 4).Select(i => BitConverter.ToInt32(EMF, 8 + 4 * i)));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Ralnotec;
 using Xunit;
+using static EngineExample.SampleCalculation;
 
 namespace Tests
 {
@@ -31,21 +32,8 @@ namespace Tests
         }
 
         private static NumericLiteral N(object Value) { return new NumericLiteral(Value); }
-        private static StringLiteral S(string Value) { return new StringLiteral(Value); }
         private VarPointer V(string Name) { return new VarPointer(C.Variables[Name], null, C); }
         private string NewVCID() { return VCID.GetVCID(++LastVCID); }
-
-        private static ExpressionList L(params TSDFExpression[] Expressions)
-        {
-            var Result = new ExpressionList();
-            foreach (var E in Expressions) Result.AddExpression(E);
-            return Result;
-        }
-
-        private static InstructionList IL(params Instruction[] Instructions)
-        {
-            return new InstructionList { Instructions = Instructions };
-        }
 
         /// <summary>
         /// Each expression becomes a command of its own line of the main program.

@@ -4,6 +4,7 @@ using ControlsLibrary;
 using Parser;
 using Ralnotec;
 using Xunit;
+using static EngineExample.SampleCalculation;
 
 namespace Tests
 {
@@ -16,11 +17,6 @@ namespace Tests
             return L;
         }
 
-        private static string At(Place P)
-        {
-            return "(" + P.iChar + "," + P.iLine + ")";
-        }
-
         [Fact]
         public void LexerGivesTokensWithPlacesValuesAndVisualComponentIds()
         {
@@ -30,7 +26,7 @@ namespace Tests
                 "STRING \"a b\" (12,0)-(17,0)", "OP ; (17,0)-(18,0)", "space \n (18,0)-(0,1)",
                 "VC →" + VCID.GetVCID(7) + "TEXT (0,1)-(4,1)", "OP ( (4,1)-(5,1)", "STRING \"hi\" (5,1)-(9,1)", "OP ) (9,1)-(10,1)",
                 "OP >= (11,1)-(13,1)", "NUMBER 2f (14,1)-(16,1)", "OP ; (16,1)-(17,1)", "remark // r\n (18,1)-(0,2)" },
-                L.TokenList.Select(T => T.Type + " " + T.ContentWithID + " " + At(T.Start) + "-" + At(T.End)));
+                L.TokenList.Select(T => T.Type + " " + T.ContentWithID + " " + T.Start + "-" + T.End));
 
             // The parser sees only significant tokens, with numbers and strings decoded.
             var Read = new List<string>();
@@ -42,6 +38,29 @@ namespace Tests
 
             // ReadTokens took the highest id, so a new id for a visual component comes after it.
             Assert.Equal(VCID.GetVCID(8), new Range(ETB, L.TokenList[0].Start, L.TokenList[0].End).GetVC_ID(true));
+        }
+
+        [Fact]
+        public void ReadIDsReturnsEveryNameInTheRange()
+        {
+            ExtendedTextBox ETB = new ExtendedTextBox() { Text = "a + b" };
+            Assert.Equal(new[] { "a", "b" }, new TLexer().ReadIDs(new Range(ETB, new Place(0, 0), new Place(5, 0))));
+        }
+
+        /// <summary>
+        /// x = (a + b) * c and x = (a * b) + c, both with hidden brackets: only the first needs them.
+        /// </summary>
+        [Fact]
+        public void HiddenBracketsAreShownUnderAnOperationThatBindsAsTightOrTighter()
+        {
+            TCalculation C = new TCalculation();
+            foreach (string Name in new[] { "a", "b", "c", "x" }) C.Variables.AddVariable(new TDouble(Name));
+            System.Func<string, VarPointer> V = Name => new VarPointer(C.Variables[Name], null, C);
+            Brackets Sum = new Brackets(new Plus(V("a"), V("b")), true), Product = new Brackets(new Multiple(V("a"), V("b")), true);
+            C.Program = new TProgram(IL(Set(1, V("x"), new Multiple(Sum, V("c"))),
+                Set(2, V("x"), new Plus(Product, V("c")))));
+            ParserFunctions.ProcessBrackets(C);
+            Assert.Equal(new[] { eDrawBracket.Yes, eDrawBracket.No }, new[] { Sum.DrawBracket, Product.DrawBracket });
         }
 
         [Fact]

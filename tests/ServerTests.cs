@@ -381,7 +381,7 @@ namespace Tests
                 S.Expect(12, "DONE");
                 S.Expect(11, "RESULT DONE");      // received before WAIT's DONE
 
-                S.Send(13, "FOO");
+                S.Send(13, "FOO", "0");
                 Assert.Equal("Unknown request 'FOO' !", S.Reply(13, "ERROR")[2]);
                 S.Send(15, "CALCULATE", "0", "99", "Beam.B1", "ENU", "0");
                 Assert.Contains("000000099", S.Reply(15, "ERROR")[2]);

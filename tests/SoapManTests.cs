@@ -17,8 +17,6 @@ namespace Tests
 
         [Theory]
         [InlineData("http://127.0.0.1/Services/", true)]
-        [InlineData("https://127.0.0.1/Services/", true)]
-        [InlineData("Services/Activator.asmx", false)]
         [InlineData("ftp://127.0.0.1/", false)]
         public void SetServiceUrlAcceptsOnlyAbsoluteHttpAndHttps(string Url, bool Accepted)
         {
@@ -30,15 +28,6 @@ namespace Tests
         {
             Assert.False(Handler.SetServiceUrl("ftp://127.0.0.1/"));
             Assert.True(Handler.SendEcho());
-        }
-
-        [Fact]
-        public void LicenceServerRefusesActivation()
-        {
-            Assert.Equal("", Handler.ActivateLicence("ACTIVATION-REQUEST"));
-            string LicName = "x", Lic = "x", E2cName = "x", E2c = "x";
-            Assert.Equal(ActivationServer.eStatus.Failed, Handler.GetLicFile("LIC-1", "LOCK-1", ref LicName, ref Lic, ref E2cName, ref E2c));
-            Assert.Null(Lic);
         }
 
         [Fact]

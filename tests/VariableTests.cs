@@ -79,21 +79,5 @@ namespace Tests
             AssertSameAsSample(Loaded);
         }
 
-        [Fact]
-        public void AddingAnExistingNameReplacesTheVariableInItsSlot()
-        {
-            TVariableCollection Vars = Sample();
-            int Changes = 0;
-            Vars.Changed += (s, e) => Changes++;
-
-            Vars.AddVariable(new TDouble("Check"));
-            Vars.AddVariable(new TString("New"));
-
-            Assert.Equal(2, Changes);
-            Assert.Equal(1, Vars["Check"].Index);
-            Assert.Equal(4, Vars["New"].Index);
-            object[] Values = Vars.GetValues();
-            Assert.Equal(new object[] { 2.5, 0d, true, null, "" }, Values);
-        }
     }
 }

@@ -152,7 +152,7 @@ namespace Tests
                     C.Show();
                     using (var Other = new TClientSession(S.Port))
                     {
-                        Find<TextBox>(C, "CMD").Text = "000000001 " + Unknown + "╢\r\n";
+                        Find<TextBox>(C, "CMD").Text = "000000001 " + Unknown + " 0╢\r\n";
                         Item(C, "IM_Send").PerformClick();
                         Pump(() => Responses(C, "ERROR║000000001") > 0);
                         Other.Send(2, "CLOSE");

@@ -224,7 +224,7 @@ private void ProcessMessage(TSession Session,string Message)
    {
     Task T;
 
-    if(R.Params.Length>0 && int.TryParse(R.Params[0],out int After) && Session.Tasks.TryGetValue(After,out T))
+    if(Session.Tasks.TryGetValue(Convert.ToInt32(R.Params[0]),out T))
     {
      Task NextT=T.ContinueWith(prev=>ProcessRequest(R));
 

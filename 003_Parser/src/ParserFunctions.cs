@@ -549,8 +549,8 @@ namespace Parser
 
         /// <summary>
         /// Visitor callback. A bracket that is not Always (kept as written) becomes Yes (drawn) when
-        /// its direct parent has equal or higher priority, is a division, or is an assignment. It
-        /// always returns true so the walk continues.
+        /// its direct parent binds as tight or tighter (an equal or lower priority number), is a
+        /// division, or is an assignment. It always returns true so the walk continues.
         /// </summary>
         private static bool ProcessBrackets(object Op, TStack<TOperation> Parents, params object[] ActionParams)
         {
@@ -565,7 +565,7 @@ namespace Parser
                     if (Node is TSDFExpression)
                     {
                         TSDFExpression E = Node as TSDFExpression;
-                        if (E.Priority >= B.Priority || E is Divide)
+                        if (E.Priority <= B.Priority || E is Divide)
                             B.DrawBracket = eDrawBracket.Yes;
                     }
                     else if (Node is TAssignment)

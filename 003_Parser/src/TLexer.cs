@@ -284,7 +284,7 @@ namespace Parser
         }
 
         /// <summary>
-        /// Returns the ID texts in the range. The last match is never examined.
+        /// Returns the ID texts in the range.
         /// </summary>
         public List<string> ReadIDs(Range R)        
         {
@@ -292,7 +292,7 @@ namespace Parser
             string Name = "";
             var matches = LexerRegex.Matches(R.Text);
             // Name carries over from the previous match when no group is non-empty.
-            for (int i = 0; i < matches.Count - 1; i++)
+            for (int i = 0; i < matches.Count; i++)
             {
                 for (int j = 1; j < matches[i].Groups.Count; j++)
                 {

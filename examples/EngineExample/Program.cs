@@ -94,22 +94,22 @@ namespace EngineExample
 
         private static int LastVCID;
 
-        private static TAssignment Set(int CodeLine, VarPointer Left, TSDFExpression Right)
+        public static TAssignment Set(int CodeLine, VarPointer Left, TSDFExpression Right)
         {
             return new TAssignment(CodeLine, Left, Right, VCID.GetVCID(++LastVCID), new TVCSetting());
         }
 
-        private static NumericLiteral N(double Value) { return new NumericLiteral(Value); }
-        private static StringLiteral S(string Value) { return new StringLiteral(Value); }
+        public static NumericLiteral N(double Value) { return new NumericLiteral(Value); }
+        public static StringLiteral S(string Value) { return new StringLiteral(Value); }
 
-        private static ExpressionList L(params TSDFExpression[] Expressions)
+        public static ExpressionList L(params TSDFExpression[] Expressions)
         {
             var Result = new ExpressionList();
             foreach (var E in Expressions) Result.AddExpression(E);
             return Result;
         }
 
-        private static InstructionList IL(params Instruction[] Instructions)
+        public static InstructionList IL(params Instruction[] Instructions)
         {
             return new InstructionList { Instructions = Instructions };
         }

@@ -26,5 +26,13 @@ namespace ControlsLibrary
 		{
 			return P2 < P1;
 		}
+
+		/// <summary>
+		/// Column and line, as "(iChar,iLine)".
+		/// </summary>
+		public override string ToString()
+		{
+			return "(" + iChar + "," + iLine + ")";
+		}
 	}
 }

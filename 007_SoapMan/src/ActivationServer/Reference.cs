@@ -67,9 +67,9 @@ namespace ActivationServer {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
     public enum eStatus {
         
-        OK,
-        
         Failed,
+        
+        OK,
     }
     
     [System.SerializableAttribute()]

@@ -158,8 +158,8 @@ namespace SoapMan
             string FeedbackData, string Email, string ScreenshotPNGBase64,
             [MarshalAs(UnmanagedType.U1)]bool Anonymous, int Flags)
         {
-            // Only a return value of 0 counts as success. Type is cast without range checking; a
-            // value FeedbackType does not name fails in the proxy's XML serialization (InvalidOperationException).
+            // Only a return value of 0 counts as success. Type is cast without range checking, so
+            // any int reaches the service.
             bool bRet = (FeedbackServer.Feedback(CustomerIds, ProductID, ProductVersion, ProductLanguage,
                 (TORTETRAFeedback.FeedbackType)Type, FeedbackData, Email, ScreenshotPNGBase64, Anonymous, Flags) == 0);
             return bRet;
