@@ -5,6 +5,7 @@ using Ralnotec;
 using Ralnotec.ConcreteDLL.Designer;
 using Ralnotec.ConcreteDLL.Utils;
 using Xunit;
+using static EngineExample.SampleCalculation;
 using eTypeDesign = Ralnotec.ConcreteDLL.Utils.CEP_DesignReinf4MultiForceIn.eTypeDesign;
 
 namespace Tests
@@ -61,10 +62,6 @@ namespace Tests
 
     public class ConcreteCalculationTests
     {
-        static int LastVCID = 500;
-        static TAssignment Set(int Line, Assignable Left, TSDFExpression Right) { return new TAssignment(Line, Left, Right, VCID.GetVCID(++LastVCID), new TVCSetting()); }
-        static NumericLiteral N(double Value) { return new NumericLiteral(Value); }
-        static ExpressionList L(params TSDFExpression[] E) { var R = new ExpressionList(); foreach (var X in E) R.AddExpression(X); return R; }
         static TStructure S(params object[] KeyValues) { var R = new TStructure(""); for (int i = 0; i < KeyValues.Length; i += 2) R[(string)KeyValues[i]] = KeyValues[i + 1]; return R; }
         static TList Points(params double[] XY) { var R = new TList(); for (int i = 0; i < XY.Length; i += 2) R.Add(new PointD(XY[i], XY[i + 1])); return R; }
 

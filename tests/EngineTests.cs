@@ -4,6 +4,7 @@ using System.Linq;
 using EngineExample;
 using Ralnotec;
 using Xunit;
+using static EngineExample.SampleCalculation;
 
 namespace Tests
 {
@@ -77,6 +78,52 @@ namespace Tests
             Holder.AddRun(Master.Context.Trace.Root, "Sample.clc", "M1", "P1", "1");
             Assert.Contains("<P ", Holder.Text);
             Assert.Contains("E=\"" + Error.Message, Holder.Text);
+        }
+
+        /// <summary>
+        /// The built-in objects, as a script calls them through the interpreter:
+        /// <code>
+        /// total = LINQ.Sum(IO.Places, p => p.X);
+        /// found = TOOLS.GetPlaces(IO.Places, 1, 3, 0)[0].Y;
+        /// cls = EUROCODE.SteelSectionBendingClass(IO.Section, 355e6);   // class 1 at 235e6
+        /// SENMODIFICATOR.ChangeCompositeAction(0.5); cmds = SENMODIFICATOR.GetCommands();
+        /// t = new Table(2); t[1][1].Value = 7; cell = t[1][1].Value;
+        /// </code>
+        /// </summary>
+        [Fact]
+        public void ScriptCallsTheBuiltInObjects()
+        {
+            var C = new TCalculation();
+            foreach (string Name in new[] { "total", "found", "cls", "cell" }) C.Variables.AddVariable(new TDouble(Name));
+            C.Variables.AddVariable(new TString("cmds"));
+            C.Variables.AddVariable(new TObject("p"));
+            C.Variables.AddVariable(new TObject("t"));
+            Func<string, VarPointer> V = Name => new VarPointer(C.Variables[Name], null, C);
+            Func<string, string, ExpressionList, GetMethod> Call = (Name, Method, Params) => new GetMethod(new BuiltInObjectPointer(null, Name), Method, Params, false);
+            Func<GetField> CellValue = () => new GetField(new ArrayPointer(new ArrayPointer(V("t"), N(1)), N(1)), "Value", false);
+            C.Program = new TProgram(IL(
+                Set(1, V("total"), Call("LINQ", "Sum", L(new IOPointer("Places"), new OE_LambdaExpression(V("p"), new GetField(V("p"), "X", false))))),
+                Set(2, V("found"), new GetField(new ArrayPointer(Call("TOOLS", "GetPlaces", L(new IOPointer("Places"), N(1), N(3), N(0))), N(0)), "Y", false)),
+                Set(3, V("cls"), Call("EUROCODE", "SteelSectionBendingClass", L(new IOPointer("Section"), N(355e6)))),
+                new TCommand(Call("SENMODIFICATOR", "ChangeCompositeAction", L(N(0.5)))),
+                Set(5, V("cmds"), Call("SENMODIFICATOR", "GetCommands", L())),
+                Set(6, V("t"), new Initializer(S("Table"), L(N(2)), C)),
+                Set(7, CellValue(), N(7)),
+                Set(8, V("cell"), CellValue())));
+
+            var Master = new TMasterCLC();
+            Master.LoadFromString(C.SaveToString());
+            var Places = new TList();
+            foreach (double[] XYZ in new[] { new[] { 0.0, 0, 0 }, new[] { 1.0, 2, 0 }, new[] { 1.0, 3, 0 } })
+                Places.Add(Initializer.Get_Structure("X", XYZ[0], "Y", XYZ[1], "Z", XYZ[2]));
+            Master.IO["Places"] = Places;
+            // An I-section whose flange outstand ratio, 7.34, lies between 9e and 10e for fy = 355e6.
+            Master.IO["Section"] = Initializer.Get_Structure("FormCode", 1, "h", 0.3, "b", 0.3, "t", 0.016, "s", 0.011, "r", 0.027);
+            Master.Calculate(0);
+
+            Assert.False(Master.Context.Trace.HasErrors, Master.Context.Trace.CalcExeErrorReport);
+            Assert.Equal(new object[] { 2.0, 3.0, 2.0, 7.0 }, new[] { Master["total"], Master["found"], Master["cls"], Master["cell"] });
+            Assert.Equal("ChangeCompositeAction(" + CF.DoubleToStr(0.5, 4) + ");", Master["cmds"]);
         }
     }
 }

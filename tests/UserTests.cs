@@ -1,6 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
 using Ralnotec;
 using User;
 using Xunit;
@@ -81,6 +84,41 @@ namespace Tests
             {
                 File.Delete(Constants.PackagesFolder + "UserTestsA.package");
                 File.Delete(Constants.PackagesFolder + "UserTestsB.package");
+            }
+        }
+
+        /// <summary>
+        /// A page-number text, a text box and an image, written with OpenXMLTools into a .docx and
+        /// read back with the OpenXml SDK.
+        /// </summary>
+        [Fact]
+        public void WordExportWritesPageFieldsATextBoxAndAnImage()
+        {
+            string FileName = Path.Combine(Path.GetTempPath(), "UserTests.docx");
+            System.Drawing.Font F = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 11f);
+            using (System.Drawing.Bitmap Picture = new System.Drawing.Bitmap(40, 20))
+            using (WordprocessingDocument Doc = WordprocessingDocument.Create(FileName, WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart Main = Doc.AddMainDocumentPart();
+                Main.Document = new Document(new Body(OpenXMLTools.Text("Page <PAGE> of <PAGES>", F),
+                    new Paragraph(OpenXMLTools.TextBox("Box", F, System.Drawing.Color.Red, "right", 0, 0)), OpenXMLTools.Image(Main, Picture)));
+            }
+            try
+            {
+                using (WordprocessingDocument Doc = WordprocessingDocument.Open(FileName, false))
+                {
+                    Body B = Doc.MainDocumentPart.Document.Body;
+                    Assert.Equal(new[] { " PAGE   \\* MERGEFORMAT ", " NUMPAGES   \\* MERGEFORMAT " }, B.Descendants<FieldCode>().Select(C => C.Text));
+                    Assert.Equal(new[] { "Page ", " of ", "Box" }, B.Descendants<Text>().Select(T => T.Text));
+                    Assert.Single(B.Descendants<DocumentFormat.OpenXml.Vml.TextBox>());
+                    ImagePart Image = Doc.MainDocumentPart.ImageParts.Single();
+                    Assert.Equal(Doc.MainDocumentPart.GetIdOfPart(Image), B.Descendants<DocumentFormat.OpenXml.Drawing.Blip>().Single().Embed.Value);
+                    Assert.True(Image.GetStream().Length > 0);
+                }
+            }
+            finally
+            {
+                File.Delete(FileName);
             }
         }
     }

@@ -94,7 +94,7 @@ namespace EngineExample
 
         private static int LastVCID;
 
-        public static TAssignment Set(int CodeLine, VarPointer Left, TSDFExpression Right)
+        public static TAssignment Set(int CodeLine, Assignable Left, TSDFExpression Right)
         {
             return new TAssignment(CodeLine, Left, Right, VCID.GetVCID(++LastVCID), new TVCSetting());
         }
