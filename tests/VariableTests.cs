@@ -78,6 +78,5 @@ namespace Tests
 
             AssertSameAsSample(Loaded);
         }
-
     }
 }
