@@ -15,6 +15,7 @@ namespace CalcExe
     class TCLCExecutor
     {
         private TSession Session;
+        private string CalcFileName;
         
         public eCheckCalculationType CalcType;
         BlockingCollection<TMasterCLC> Calculations = new BlockingCollection<TMasterCLC>();
@@ -43,6 +44,7 @@ namespace CalcExe
         {
             Session = _Session;
             MasterCLC.Context.IsExporting = true;
+            CalcFileName = MasterCLC.FileName;
             Calculations.Add(MasterCLC);
         }
 
@@ -61,18 +63,19 @@ namespace CalcExe
                 else
                     throw new ArgumentException("Only calculation files are supported.", nameof(IsFile));
                 TmpCalculation.Context.IsExporting = true;
+                CalcFileName = TmpCalculation.FileName;
                 Calculations.Add(TmpCalculation);
             }
         }
 
         /// <summary>
-        /// Reads the first pooled instance without taking it. All instances come from the same
-        /// file.
+        /// Returns the file name recorded when the instances were added. All instances come from
+        /// the same file.
         /// </summary>
         public string FullFileName { 
             get 
             { 
-                return Calculations.First().FileName; 
+                return CalcFileName; 
             } 
         }
 
@@ -100,9 +103,16 @@ namespace CalcExe
         public string[] GetLayoutNames(string LangCode)
         {
             TMasterCLC PCalc = Calculations.Take();
-            int LangIndex = PCalc.GetLanguageIndex(LangCode);
-            string[] Result = PCalc.ParentCalc.Layouts.Select(L => L.Name[LangIndex]).ToArray();
-            Calculations.Add(PCalc);
+            string[] Result;
+            try
+            {
+                int LangIndex = PCalc.GetLanguageIndex(LangCode);
+                Result = PCalc.ParentCalc.Layouts.Select(L => L.Name[LangIndex]).ToArray();
+            }
+            finally
+            {
+                Calculations.Add(PCalc);
+            }
             return Result;
         }
 
@@ -146,21 +156,27 @@ namespace CalcExe
             }
             finally
             {
-                // The instance goes back to the pool before its error list is read, so another
-                // thread may already be using the same context while the loop runs.
-                Calculations.Add(MasterCLC);
-                foreach (TErrorHandler item in MasterCLC.Context.Errors.ToList())
+                // The error list is read before the instance goes back to the pool, so no other
+                // thread uses the same context while the loop runs.
+                try
                 {
-                    string instruction = item.TraceDescription;
-                    string message = item.Message;
-                    int em_ID = item.CodeLine;
-                    string fileName = MasterCLC.Context.CLCs.Last().FileName;
-                    string sourceObject = item.VC_ID;
-                    
+                    foreach (TErrorHandler item in MasterCLC.Context.Errors.ToList())
+                    {
+                        string instruction = item.TraceDescription;
+                        string message = item.Message;
+                        int em_ID = item.CodeLine;
+                        string fileName = MasterCLC.Context.CLCs.Last().FileName;
+                        string sourceObject = item.VC_ID;
 
-                    string LogMessage = fileName + " Line: " + em_ID + "\r\nMessage: " + message + "\r\nVC_ID: " + sourceObject + "\r\nDescription: " + instruction;
 
-                    Errors.Add(LogMessage);
+                        string LogMessage = fileName + " Line: " + em_ID + "\r\nMessage: " + message + "\r\nVC_ID: " + sourceObject + "\r\nDescription: " + instruction;
+
+                        Errors.Add(LogMessage);
+                    }
+                }
+                finally
+                {
+                    Calculations.Add(MasterCLC);
                 }
             }
             return Result;
