@@ -72,14 +72,14 @@ namespace CalcExe
 
         internal void SendRequests()
         {
-            if (!Connected) Connect();
+            if (!Connected) { Socket.Close(); Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP); Connect(); }
             LogResponse("Requests sent...");
-            SendMessage(string.Join("\r\n", CMD.Lines));
+            SendMessage(string.Join("\r\n", CMD.Lines) + "\r\n");
         }
 
         internal void SendRequests(string Filename)
         {
-            if (!Connected) Connect();
+            if (!Connected) { Socket.Close(); Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP); Connect(); }
             LogResponse("Requests sent...");
             // The file is sent on a background task, one line per send with CRLF added back.
             Task.Factory.StartNew(() => {
