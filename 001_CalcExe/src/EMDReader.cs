@@ -442,7 +442,7 @@ namespace CalcExe
 
                     TReference Ref = new TReference(Context.DataCache, Value);
                     // A self-reference does not take ownership of any member.
-                    if (Ref.MemberName != Context.Member.Key)
+                    if (Context.Member != null && Ref.MemberName != Context.Member.Key)
                     {
                         Ref.ParrentMemberName = Context.Member.Key;
 
@@ -461,8 +461,8 @@ namespace CalcExe
                             }
                         }
                     }
-                    // Recorded for every reference, self-references included.
-                    Context.Member.ReferencedMembers.Add(Ref.MemberName);
+                    // Recorded for every reference when a member owns the data, self-references included.
+                    Context.Member?.ReferencedMembers.Add(Ref.MemberName);
                     return Ref;
                 case '%':
                     throw new Exception("Sign '%' is no longer allowed in EMD key!");
