@@ -85,8 +85,19 @@ namespace CalcExe
                 Log.Add("");
             }
 
-            // Added outside the Log lock; a non-Exception object is added as null.
-            Exceptions.Add(UE.ExceptionObject as Exception);
+            // Added outside the Log lock; a non-Exception object is not added.
+            Exception Ex = UE.ExceptionObject as Exception;
+
+            if (Ex != null)
+            {
+                Exceptions.Add(Ex);
+            }
+
+            // Main's finally does not run when the process terminates here, so the report is written now.
+            if (UE.IsTerminating)
+            {
+                SaveReport();
+            }
         }
 
         /// <summary>
