@@ -57,12 +57,11 @@ namespace CalcExe
         }
 
         /// <summary>
-        /// This answers "Key", not "ID", while TryGetValue and GetProperty answer "ID" and not
-        /// "Key", so the two sets of names disagree for that entry.
+        /// Answers the same names as TryGetValue and GetProperty.
         /// </summary>
         public override Boolean ContainsKey(String Key)
         {
-            return Key == "Key" ||
+            return Key == "ID" ||
                 Key == "ux" ||
                 Key == "uy" ||
                 Key == "uz" ||

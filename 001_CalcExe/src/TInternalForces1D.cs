@@ -52,12 +52,11 @@ namespace CalcExe
         }
 
         /// <summary>
-        /// As in TDeformation1D, this accepts "Key" but not "ID", unlike TryGetValue and
-        /// GetProperty.
+        /// Answers the same names as TryGetValue and GetProperty.
         /// </summary>
         public override Boolean ContainsKey(String Key)
         {
-            return Key == "Key" ||
+            return Key == "ID" ||
                 Key == "N" ||
                 Key == "Vy" ||
                 Key == "Vz" ||

@@ -41,7 +41,7 @@ namespace CalcExe
 
         public override bool ContainsKey(string Key)
         {
-            return Key == "Key" || Key == "nx" || Key == "ny" || Key == "nxy" || Key == "mx" || Key == "my"
+            return Key == "ID" || Key == "nx" || Key == "ny" || Key == "nxy" || Key == "mx" || Key == "my"
             || Key == "mxy" || Key == "qx" || Key == "qy" || Key == "Results" || (SubCombi != null && SubCombi.ContainsKey(Key)); 
         }
 
