@@ -171,7 +171,9 @@ namespace CalcExe
         /// </summary>
         internal void LoadFromDisk(TDataCache DataCache)
         {
+            int UC = UsageCount;
             ClearMember();
+            UsageCount = UC;
             BinaryReader BR = new BinaryReader(File.OpenRead(MemberFile));
             int Count = BR.ReadInt32();
             for (int i = 0; i < Count; i++)
@@ -184,6 +186,7 @@ namespace CalcExe
             _Results = DiskCache.LoadObjectFromStream(BR, DataCache, this) as TStructure;      // _Results
             DiskCache.LoadStructure(BR, DataCache, this, this);
             BR.Close();
+            MemberFile = null;
         }
 
         /// <summary>
@@ -222,8 +225,8 @@ namespace CalcExe
                 {
                     BW.Close();
                     File.Delete(MemberFile);
-                    MemberFile = null;
                 }
+                MemberFile = null;
             }
         }
         /// <summary>
