@@ -34,7 +34,7 @@ namespace Tests
         {
             DataTable T = new DataTable();
             T.Columns.Add("City");
-            T.Columns.Add("Kind");
+            T.Columns.Add("Kind of");
             T.Rows.Add("Brno", "a");
             T.Rows.Add("O'Hara", "b");
             T.Rows.Add("Brno", "b");
@@ -51,11 +51,11 @@ namespace Tests
             G.Filter(0, "Brno", "O'Hara");
             // The list holds each value once; quotes in values are doubled in the clause.
             Assert.Equal(new[] { "Brno", "O'Hara", "Praha" }, G.List.Items.Cast<string>());
-            Assert.Equal("(City='Brno' OR City='O''Hara')", T.DefaultView.RowFilter);
+            Assert.Equal("([City]='Brno' OR [City]='O''Hara')", T.DefaultView.RowFilter);
             Assert.Equal(3, T.DefaultView.Count);
 
             G.Filter(1, "b");
-            Assert.Equal("(City='Brno' OR City='O''Hara') AND (Kind='b')", T.DefaultView.RowFilter);
+            Assert.Equal("([City]='Brno' OR [City]='O''Hara') AND ([Kind of]='b')", T.DefaultView.RowFilter);
             Assert.Equal(2, T.DefaultView.Count);
 
             // Reopening a filtered column checks its values again; unchecking all drops that column's clause.
@@ -63,7 +63,7 @@ namespace Tests
             G.Open(0);
             Assert.Equal(new[] { true, true, false }, Enumerable.Range(0, 3).Select(i => G.List.GetItemChecked(i)));
             G.Filter(0);
-            Assert.Equal("(Kind='b')", T.DefaultView.RowFilter);
+            Assert.Equal("([Kind of]='b')", T.DefaultView.RowFilter);
             G.Filter(1);
             Assert.Equal("", T.DefaultView.RowFilter);
         }

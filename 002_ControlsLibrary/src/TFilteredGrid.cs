@@ -71,10 +71,11 @@ namespace ControlsLibrary
 					ListBox.Items.Add(R[ColIndex].ToString());
 					MaxLength = Math.Max(MaxLength, R[ColIndex].ToString().Length);
 				}
-			// An item is checked when its quote-doubled text appears in the saved clause, which is
-			// only a substring test.
+			// An item is checked when its quote-doubled text appears in the saved clause as a whole
+			// quoted value.
 			for (int i = 0; i < ListBox.Items.Count; i++)
-				ListBox.SetItemChecked(i, (Columns[ColIndex].Tag ?? "").ToString().Contains(ListBox.Items[i].ToString().Replace("'", "''")));
+				ListBox.SetItemChecked(i, (Columns[ColIndex].Tag ?? "").ToString().Contains("='" + ListBox.Items[i].ToString().Replace("'", "''") + "' OR ")
+					|| (Columns[ColIndex].Tag ?? "").ToString().EndsWith("='" + ListBox.Items[i].ToString().Replace("'", "''") + "')"));
 
 			ListBox.Location = new Point(GetColumnDisplayRectangle(ColIndex, true).Left, 20);
 			// Example: a longest value of 40 characters gives 30 + 5 × 40 = 230 pixels, with 150
@@ -98,9 +99,9 @@ namespace ControlsLibrary
 			{
 				string CI = "";
 				foreach (Object O in ListBox.CheckedItems)
-					CI += " OR " + ColName + "='" + O.ToString().Replace("'", "''") + "'";
-				// Substring(4) strips the leading " OR ", so values a and b give (Col='a' OR
-				// Col='b').
+					CI += " OR [" + ColName.Replace("\\", "\\\\").Replace("]", "\\]") + "]='" + O.ToString().Replace("'", "''") + "'";
+				// Substring(4) strips the leading " OR ", so values a and b give ([Col]='a' OR
+				// [Col]='b').
 				Columns[ColIndex].Tag = "(" + CI.Substring(4) + ")";
 				Columns[ColIndex].HeaderCell.Style.Font = new Font(Font, FontStyle.Bold);
 				Columns[ColIndex].HeaderCell.Style.ForeColor = Color.Red;
