@@ -66,6 +66,11 @@ namespace ControlsLibrary
 			return I != null && Text == I.Text && ImageName == I.ImageName;
 		}
 
+		public override bool Equals(object obj)
+		{
+			return Equals(obj as ImageListBoxItem);
+		}
+
 		public override int GetHashCode()
 		{
 			return Text.GetHashCode() ^ ImageName.GetHashCode();
