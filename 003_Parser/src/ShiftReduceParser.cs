@@ -582,6 +582,7 @@ namespace Parser
 
         StateStack.Pop();
         ValueStack.Pop();
+        TokenListStack.Pop();
 
         DisplayStack();
 
