@@ -185,9 +185,11 @@ namespace User
 
             if (Source != null)
             {
-                // Dropping a node onto itself does nothing; dropping into one of its own
-                // descendants is not checked.
-                if (Dest != Source)
+                // Dropping a node onto itself does nothing, and a node is never moved into one of
+                // its own descendants.
+                bool bIntoOwnChild = false;
+                for (TreeNode P = Dest; P != null; P = P.Parent) { if (P == Source) { bIntoOwnChild = true; } }
+                if (Dest != Source && !(bIntoOwnChild && (e.KeyState & 8) != 8))
                 {
                     if ((e.KeyState & 8) != 8)
                     {
