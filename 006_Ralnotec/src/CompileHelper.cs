@@ -286,15 +286,15 @@ namespace Ralnotec
                         continue;
                     case '}':
                         SB.Append('}');
-                        // Unbalanced braces, including braces inside string literals, make
-                        // Substring throw.
-                        Indentation = Indentation.Substring(4);
+                        // Unbalanced braces, including braces inside string literals, leave the
+                        // indentation at no less than zero.
+                        Indentation = Indentation.Length >= 4 ? Indentation.Substring(4) : "";
                         continue;
                     case '\n':
                         {
                             if (Code[i + 1] == '}')
                             {
-                                SB.Append("\n" + Indentation.Substring(4));
+                                SB.Append("\n" + Indentation.Substring(Math.Min(4, Indentation.Length)));
                             }
                             else
                             {
