@@ -587,8 +587,13 @@ namespace Ralnotec.ConcreteDLL
         public void CreateCSFromCS2File(double CssID, string fileName)
         {
             int errorCode;
-            // The toolbox error code is read but not passed back to the caller.
+            // A non-zero toolbox error code is traced and raised to the caller.
             cseCreator.CreateCSEFromCS2File(Convert.ToInt32(CssID), fileName, out errorCode);
+            if (errorCode != 0)
+            {
+                ToolBoxContext.Trace.TraceError(@"CONCRETE: CSS was not created from file """ + fileName + @""", error code = " + errorCode.ToString());
+                throw new Exception("CSS was not created from file, error code = " + errorCode.ToString());
+            }
         }
 
         public void SaveCSToCS2File(double CssID, string fileName)
