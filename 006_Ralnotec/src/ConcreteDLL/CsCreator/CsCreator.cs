@@ -89,8 +89,15 @@ namespace Ralnotec.ConcreteDLL.CsCreator
                     // CsID is set only on this path. On failure it keeps the default of the output
                     // object, and the trace shows that default.
                     cseCreationOut.Convert(m_cseCreator.CreateCseData(cseCreationIn.Convert()));
-                    retval.Result = XEP_eCreateResult.eCreateResult_OK;
-                    retval.CsID = input.CsID;
+                    if (cseCreationOut.Result == XEP_CssCreationResultWrapper.eEP_CssCreationFailed)
+                    {
+                        retval.Result = XEP_eCreateResult.eCreateResult_NotOK;
+                    }
+                    else
+                    {
+                        retval.Result = XEP_eCreateResult.eCreateResult_OK;
+                        retval.CsID = input.CsID;
+                    }
                 }
                 catch (Exception)
                 {
