@@ -67,12 +67,18 @@ namespace Ralnotec.ConcreteDLL.Designer
         }
         /// <summary>
         /// After the engine reset AddData 0 is created again, because the parameterless overloads
-        /// depend on it. The diagram passed to the constructor is not loaded again.
+        /// depend on it. The diagram passed to the constructor is loaded again.
         /// </summary>
         public void ClearAndPrepareForNewCalculation()
         {
             Calculator.ClearAndPrepareForNewCalculation();
             Calculator.InitialiseDesignAddData(0, 0);
+
+            if (_designReinfSave != null)
+            {
+                foreach (PointD point in _designReinfSave)
+                    Calculator.SetPointOfReinforcementDiagIntoDesignAddData(0, point.X, point.Y);
+            }
         }
 
         public Wrappers.XEP_EveryDesignStepCalculationOutWrapper EveryDesignStepCalculationInfo(Wrappers.XEP_EveryDesignStepCalculationInWrapper input)
@@ -705,9 +711,8 @@ namespace Ralnotec.ConcreteDLL.Designer
             D1 = 0; D2 = 0; D3 = 0;
             Interop.EP_ConcreteToolboxLib.eEdgeStressState pEdgeStressState;
 
-            // The engine's result code is stored in the shared Error field; the diameter query
-            // below overwrites it, so the returned Result and Msg reflect only the diameter
-            // lookup.
+            // The engine's result code is stored in the shared Error field; a failed layer query
+            // is returned at once, otherwise the diameter query below sets Result and Msg.
             Error = Calculator.GetDesignedReinforcementInfoForLayerOfEdge(System.Convert.ToInt32(HashKey),
                                                          System.Convert.ToInt32(EdgeIndex),
                                                          System.Convert.ToInt32(layerIndex),
@@ -718,13 +723,14 @@ namespace Ralnotec.ConcreteDLL.Designer
             retVal["Tension"] = pEdgeStressState;
 
 
-            // On a failed layer query ReinfDiam is filled with the still-zero local, but the keys
-            // are written again below, so these values never survive to the caller.
+            // On a failed layer query ReinfDiam is filled with the still-zero local and the
+            // result is returned to the caller at once.
             if (Error != Interop.EP_ConcreteToolboxLib.eEP_DesignReinfError.E_EP_DesignReinfError_SUCCESS)
             {
                 retVal["ReinfDiam"] = reinfDiam;
                 retVal["Result"] = (int)Error;
                 retVal["Msg"] = (Error).ToString();
+                return retVal;
             }
 
             // The diameter is read per edge, not per layer, so every layer of one edge reports the
