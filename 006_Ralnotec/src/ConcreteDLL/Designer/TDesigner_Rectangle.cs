@@ -114,10 +114,10 @@ namespace Ralnotec.ConcreteDLL.Designer
             {
                 TDesignResults dr = CalcReqReinfAreas(B, H, System.Convert.ToDouble((Combis[i]as IStructure)["N"]),
                     System.Convert.ToDouble((Combis[i] as IStructure)["My"]));
-                // If no combination needs steel on a face, its result stays null and
-                // GenerateResult then fails on it. Likewise an empty list leaves both faces null.
-                if (dr.Asreq_up > As_req_up_max) { index_up = i;  DR_up = dr; As_req_up_max = dr.Asreq_up; }
-                if (dr.Asreq_lo > As_req_lo_max) { index_lo = i; DR_lo = dr; As_req_lo_max = dr.Asreq_lo; }
+                // If no combination needs steel on a face, the first combination is kept for it.
+                // An empty list leaves both faces null.
+                if (DR_up == null || dr.Asreq_up > As_req_up_max) { index_up = i;  DR_up = dr; As_req_up_max = dr.Asreq_up; }
+                if (DR_lo == null || dr.Asreq_lo > As_req_lo_max) { index_lo = i; DR_lo = dr; As_req_lo_max = dr.Asreq_lo; }
             }
 
             return GenerateResult(DR_up, index_up, DR_lo, index_lo);
@@ -214,9 +214,9 @@ namespace Ralnotec.ConcreteDLL.Designer
 
                     if (CalcSetting.MinEccentricity)
                     {
-                        // The minimum eccentricity is the smaller of H/30 and 0.02, and applies to
+                        // The minimum eccentricity is the larger of H/30 and 0.02, and applies to
                         // the effective moments as a lower bound.
-                        double eps = nEd * Math.Min(H / 30.0, 0.02);
+                        double eps = nEd * Math.Max(H / 30.0, 0.02);
                         M_ef_up = Math.Max(Math.Abs(mEd) - nEd * e_u, eps);
                         M_ef_lo = Math.Max(Math.Abs(mEd) + nEd * e_s, eps);
                     }
@@ -314,7 +314,7 @@ namespace Ralnotec.ConcreteDLL.Designer
             {
                 if (nEd < 0 && xbal2 <= x && x <= xbal1)
                     {
-                        Asreq_lo = (mEd + nEd * 0.5 * (H - λ * x)) / ((d - 0.5 * H) * fyd_lo);
+                        Asreq_lo = (Math.Abs(mEd) + nEd * 0.5 * (H - λ * x)) / ((d - 0.5 * H) * fyd_lo);
                         Asreq_up = Asreq_lo;
                     }
                     else
