@@ -348,8 +348,8 @@ namespace Interop.EP_ConcreteToolboxLib
         eEP_ErrorsCalCDesForces2D SetGeomData(int p0, double p1, double p2);
         eEP_ErrorsCalCDesForces2D SetInnerLeverArm(int p0, double p1, double p2, double p3);
         eEP_ErrorsCalCDesForces2D SetLayerOfReinforcement(int p0, int p1, double p2, double p3, double p4, double p5, double p6);
-        void SetPointOfConcreteDiag(int p0, double p1, double p2);
-        void SetPointOfReinforcementDiag(int p0, double p1, double p2);
+        eEP_ErrorsCalCDesForces2D SetPointOfConcreteDiag(int p0, double p1, double p2);
+        eEP_ErrorsCalCDesForces2D SetPointOfReinforcementDiag(int p0, double p1, double p2);
         eEP_ErrorsCalCDesForces2D StateOfStress2D(int p0, eEP_SurfaceType p1, ref double p2, ref double p3, out eEP_StressState p4);
         eEP_ErrorsCalCDesForces2D SurfaceNormalForces2D(int p0, eEP_SurfaceType p1, ref SEP_InternalForces2D p2, out double p3, out double p4, out double p5);
         eEP_ErrorsCalCDesForces2D SurfacePrincipalForces2D(int p0, eEP_SurfaceType p1, ref double p2, ref double p3, ref double p4, out double p5, out double p6);

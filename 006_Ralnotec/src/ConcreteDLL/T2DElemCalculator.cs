@@ -47,18 +47,28 @@ namespace Ralnotec.ConcreteDLL
 				tStructure["Msg"] = error.ToString();
 				return tStructure;
 			}
-			// Points are passed in list order and their individual results are discarded. The
-			// returned Result is the material initialisation code, so a rejected point is not
-			// reported.
+			// Points are passed in list order and the first rejected point's code is returned.
 			foreach (TStructure item in ConStressStrainDiagram.Cast<TStructure>())
 			{
 				SetDiagPointsConcrete(Convert.ToInt32(ElementID), Convert.ToDouble(item["eps"]), Convert.ToDouble(item["sig"]));
+				if (error != eEP_ErrorsCalCDesForces2D.EP_OK_Cal_DCom_Forces_2D)
+				{
+					tStructure["Result"] = error;
+					tStructure["Msg"] = error.ToString();
+					return tStructure;
+				}
 			}
 			foreach (TStructure item2 in ReinfStressStrainDiagram.Cast<TStructure>())
 			{
 				SetDiagPointsReinforcement(Convert.ToInt32(ElementID), Convert.ToDouble(item2["eps"]), Convert.ToDouble(item2["sig"]));
+				if (error != eEP_ErrorsCalCDesForces2D.EP_OK_Cal_DCom_Forces_2D)
+				{
+					tStructure["Result"] = error;
+					tStructure["Msg"] = error.ToString();
+					return tStructure;
+				}
 			}
-			// Reaching this point means both setup calls succeeded, so this always reports OK.
+			// Reaching this point means all setup calls and diagram points succeeded, so this always reports OK.
 			tStructure["Result"] = error;
 			tStructure["Msg"] = error.ToString();
 			return tStructure;
@@ -66,12 +76,12 @@ namespace Ralnotec.ConcreteDLL
 
 		private void SetDiagPointsConcrete(int ElementID, double eps, double sigma)
 		{
-			Calculator.SetPointOfConcreteDiag(ElementID, eps, sigma);
+			error = Calculator.SetPointOfConcreteDiag(ElementID, eps, sigma);
 		}
 
 		private void SetDiagPointsReinforcement(int ElementID, double eps, double sigma)
 		{
-			Calculator.SetPointOfReinforcementDiag(ElementID, eps, sigma);
+			error = Calculator.SetPointOfReinforcementDiag(ElementID, eps, sigma);
 		}
 
 		public List<TStructure> SetLayersOfReinforcementForElement(double ElementID, IList reinflayers)
