@@ -60,7 +60,7 @@ namespace Ralnotec.ConcreteDLL
         public TStructure Characteristics(double CSIndex, double ForceIndex, CharType CharType, StiffnessType StiffnessType)
         {
             SetCssIdAndLoadForceId(Convert.ToInt32(CSIndex), Convert.ToInt32(ForceIndex));
-            return Characteristics(CharType, StiffnessType, 0.0, 0.0, 0.0);
+            return Characteristics(CSIndex, ForceIndex, CharType, StiffnessType, 0.0, 0.0, 0.0);
         }
 
         public TStructure Characteristics(CharType CharType, StiffnessType StiffnessType, double CSCH_dy_Center, double CSCH_dz_Center, double CSCH_alfa_rotation)
