@@ -135,7 +135,7 @@ namespace Ralnotec.ConcreteDLL.Utils
                 SetLoadForce();
                 if (ToolBoxContext.Trace.Active)
                 {
-                    ToolBoxContext.Trace.TraceInfo("CONCRETE: CssID=" + CssId.ToString() + "; ForceID=" + ForceId.ToString() + "; " + ActLoadForce.ToString());
+                    ToolBoxContext.Trace.TraceInfo("CONCRETE: CssID=" + CssId.ToString() + "; ForceID=" + ForceId.ToString() + "; " + (ActLoadForce != null ? ActLoadForce.ToString() : string.Empty));
                 }
             }
             else if (ToolBoxContext.Trace.Active)
