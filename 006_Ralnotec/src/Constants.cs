@@ -316,13 +316,13 @@ namespace Ralnotec
               "el-GR", "en-AU", "en-GB", "es-ES", "et-EE", "fi-FI", "fr-BE", "fr-CA",
               "fr-FR", "fr-CH", "hr-HR", "hu-HU", "it-CH", "it-IT", "ja-JP", "kk-KZ", 
               "ko-KR", "lt-LT", "lv-LV", "nl-BE", "nl-NL", "pl-PL", "pt-PT", "pt-BR",
-              "ro-RO", "ru-RU", "sk-SK", "sl-SR", "sl-SI", "sv-SE", "tr-TR", "uk-UA",
+              "ro-RO", "ru-RU", "sk-SK", "sl-SI", "sv-SE", "tr-TR", "uk-UA",
               "zh-CN", "zh-TW" };
         /// <summary>
-        /// Built by index from KnownLanguages; both lists must keep the same order and length. A
-        /// culture name the platform does not know (Mono has no "sl-SR") takes its language's code.
+        /// Built by index from KnownLanguages; both lists must keep the same order and length. An
+        /// unknown culture name throws when the class initialises.
         /// </summary>
-        public static List<string> KnownLanguagesWinCodes = KnownLanguages.Select(S => { try { return new System.Globalization.CultureInfo(S).ThreeLetterWindowsLanguageName; } catch (System.Globalization.CultureNotFoundException) { return new System.Globalization.CultureInfo(S.Split('-')[0]).ThreeLetterWindowsLanguageName; } }).ToList();
+        public static List<string> KnownLanguagesWinCodes = KnownLanguages.Select(S => new System.Globalization.CultureInfo(S).ThreeLetterWindowsLanguageName).ToList();
 
         private static List<string> _DefinedLanguages = null;
 
