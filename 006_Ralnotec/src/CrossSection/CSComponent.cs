@@ -79,7 +79,7 @@ namespace Ralnotec.CrossSection
             set
             {
                 _Components = value;
-                _Outline.Clear();
+                _Outline = new List<PointF>();
                 foreach (TCSComponent item in value)
                     _Outline.AddRange(item.Outline);
             }
