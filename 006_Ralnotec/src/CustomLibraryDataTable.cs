@@ -157,7 +157,7 @@ namespace Ralnotec
 					else if (PS.Type != eOpType.Numeric)
 						return R[0].ItemArray[I];
 					else
-						return System.Convert.ToDouble(R[0].ItemArray[I]) * PS.Unit.Coef;
+						return CF.StrToDouble(R[0].ItemArray[I].ToString()) * PS.Unit.Coef;
 			}
 			return null;
 		}
