@@ -297,12 +297,13 @@ namespace Ralnotec.DynamicGraphics
             double Fi1 = Math.Atan2(P1_1.Y - Center1.Y, P1_1.X - Center1.X) * 180 / Math.PI;
             double Fi2 = Math.Atan2(P2_1.Y - Center1.Y, P2_1.X - Center1.X);
             double Fi2_ = Fi2 * 180 / Math.PI;
-            // When the sweep from P1 to P2 is more than 180°, P2 is moved back by a full turn so
-            // the other, smaller arc is used instead.
-            if (Fi2_ - Fi1 > 180)
+            // When the sweep from P1 to P2 is more than 180° either way, P2 is moved by a full turn
+            // toward P1 so the other, smaller arc is used instead.
+            if (Math.Abs(Fi2_ - Fi1) > 180)
             {
-                Fi2_ -= 360;
-                Fi2 -= 2 * Math.PI;
+                int s = Math.Sign(Fi2_ - Fi1);
+                Fi2_ -= s * 360;
+                Fi2 -= s * 2 * Math.PI;
             }
             GO.Enlarge(Rect, Center1);
             GO.Enlarge(Rect, P1_1);
@@ -325,11 +326,12 @@ namespace Ralnotec.DynamicGraphics
             float Fi2_ = (float)(Fi2 * 180 / Math.PI);
             // mirror records that the sweep was reversed; the arrow tangents are then flipped so
             // both heads still point along the arc.
-            bool mirror = Fi2_ - Fi1 > 180;
+            bool mirror = Math.Abs(Fi2_ - Fi1) > 180;
             if (mirror)
             {
-                Fi2_ -= 360;
-                Fi2 -= 2 * Math.PI;
+                int s = Math.Sign(Fi2_ - Fi1);
+                Fi2_ -= s * 360;
+                Fi2 -= s * 2 * Math.PI;
             }
             G.DrawArc(DimStyle.Pen, Center1.X - R, Center1.Y - R, 2 * R, 2 * R, Fi1, Fi2_ - Fi1); //draw the arc
             //draws the first end
