@@ -405,7 +405,7 @@ namespace Ralnotec.DynamicGraphics
 
         public void DrawPolygon(IList Points)
         {
-            DrawPolyLine(Points, DefaultPen);
+            DrawPolygon(Points, DefaultPen);
         }
         public void DrawPolygon(IList Points, Pen P)
         {
@@ -454,7 +454,7 @@ namespace Ralnotec.DynamicGraphics
             float ww = Convert.ToSingle(Width);
             float hh = Convert.ToSingle(Height);
 
-            PointF[] P2 = { new PointF(xx, yy), new PointF(xx + ww, yy), new PointF(xx + ww, yy + hh), new PointF(xx, yy + hh) };
+            PointF[] P2 = { new PointF(xx, yy), new PointF(xx + ww, yy), new PointF(xx + ww, yy + hh), new PointF(xx, yy + hh), new PointF(xx, yy) };
             Operations.Add(new GO_PolyLine(P2, P));
         }
 
