@@ -301,6 +301,12 @@ namespace Ralnotec.Graph
                 // n0 is how many text heights fit along the axis. Automatic steps aim for between
                 // n0/2 and 2*n0 intervals.
                 int n0 = Convert.ToInt32(Length / sz.Height);
+                if (DataMax == DataMin)
+                {
+                    double d = DataMin == 0 ? 1 : Math.Abs(DataMin);
+                    DataMin -= d;
+                    DataMax += d;
+                }
                 // Starts from the power of ten at or below the range. With range 37, Step is 10.
                 // If Length 200 and text height 16 give n0 = 12, then 3.7 < 6 halves Step to 5,
                 // and 7.4 intervals is accepted.
@@ -395,7 +401,9 @@ namespace Ralnotec.Graph
             // over the axes.
             G.SetClip(Parent.ClipRect);
             // GDI+ DrawLines needs at least two points.
-            G.DrawLines(Pen, Points.Select(P => Parent.WtoG(P)).ToArray());
+            PointF[] Pts = Points.Select(P => Parent.WtoG(P)).ToArray();
+            if (Pts.Length > 1)
+                G.DrawLines(Pen, Pts);
             G.ResetClip();
         }
         public override void GetExtremes()
