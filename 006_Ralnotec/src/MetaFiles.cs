@@ -101,9 +101,9 @@ namespace Ralnotec
                             {
                                 //Set Data
                                 FunctionReturnValue = (SetClipboardData(14U, hEMFMeta) == hEMFMeta);
-                                //Close Clipboard
-                                CloseClipboard();
                             }
+                            //Close Clipboard
+                            CloseClipboard();
                         }
                     }
                     //cleanup
@@ -134,7 +134,7 @@ namespace Ralnotec
                     IntPtr hEmfF = CopyEnhMetaFile(hEmf, FileName);
                     DeleteEnhMetaFile(hEmf);
                     DeleteEnhMetaFile(hEmfF);
-                    return true;
+                    return hEmfF != IntPtr.Zero;
                 }
             }
             catch
