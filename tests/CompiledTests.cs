@@ -17,6 +17,7 @@ namespace Tests
         /// <summary>
         /// SampleCalculation plus: class Box { double w = 3; double Area(double h) { return w * h; } }
         /// b = new Box(); area = b.Area(2);   (area = 6, result RESULT.5)
+        /// fl = 20 / Floor(7, 2);   (20 / 6, RESULT.6)
         /// </summary>
         private static TCalculation Build()
         {
@@ -34,12 +35,14 @@ namespace Tests
 
             C.Variables.AddVariable(new TObject("b"));
             C.Variables.AddVariable(new TDouble("area") { ESA_ID = "RESULT.5" });
+            C.Variables.AddVariable(new TDouble("fl") { ESA_ID = "RESULT.6" });
             Func<string, VarPointer> V = Name => new VarPointer(C.Variables[Name], null, C);
             var Args = new ExpressionList();
             Args.AddExpression(new NumericLiteral(2));
             C.Program.IL.Instructions = C.Program.IL.Instructions.Concat(new Instruction[] {
                 Set(V("b"), new Initializer(new StringLiteral("Box"), new ExpressionList(), C)),
-                Set(V("area"), new GetMethod(V("b"), "Area", Args, false)) }).ToArray();
+                Set(V("area"), new GetMethod(V("b"), "Area", Args, false)),
+                Set(V("fl"), new Divide(new NumericLiteral(20.0), new NumOpFLOOR(SampleCalculation.L(new NumericLiteral(7.0), new NumericLiteral(2.0))))) }).ToArray();
             return C;
         }
 
@@ -75,7 +78,7 @@ namespace Tests
         {
             TMasterCLC Master = Interpreted();
             object[] Expected = Master.ParentCalc.Results.ResultVariables.Select(V => Master[V]).ToArray();
-            Assert.Equal(new object[] { 30.0, "k is three", true, 2.0, 6.0 }, Expected.Select(O => O is double ? Math.Round((double)O, 9) : O));
+            Assert.Equal(new object[] { 30.0, "k is three", true, 2.0, 6.0, 3.333333333 }, Expected.Select(O => O is double ? Math.Round((double)O, 9) : O));
 
             AssertCompiled(Master.ParentCalc.Compile());
             Assert.True(Master.IsCompiled);
@@ -168,8 +171,8 @@ namespace Tests
                     // The fast-parsing delimiters written plainly: ( ) : ; and space.
                     string Plain = new string(Replies[0][2].Select(Ch => Ch >= '\uFDD0' && Ch <= '\uFDD4' ? "():; "[Ch - '\uFDD0'] : Ch).ToArray());
                     Assert.Equal(new[] {
-                        "(:Res :S 0 :C 1 :V 30.000000;1;2.000000;6.000000; :VS \"k is three\"; :EWN ; )",
-                        "(:Res :S 0 :C 2 :V 5.000000;0;2.000000;6.000000; :VS \"k is three\"; :EWN ; )" },
+                        "(:Res :S 0 :C 1 :V 30.000000;1;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )",
+                        "(:Res :S 0 :C 2 :V 5.000000;0;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )" },
                         Plain.Split(new[] { "\r\n" }, StringSplitOptions.None));
                 }
             }

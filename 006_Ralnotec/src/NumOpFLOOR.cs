@@ -16,12 +16,13 @@ namespace Ralnotec
 		{
 			if (Params.Count == 2)
 			{
-				Context.SB.Append("Math.Floor(");
+				Context.SB.Append("(Math.Floor(");
 				Params[0].GetCode(Context);
 				Context.SB.Append(" / ");
 				Params[1].GetCode(Context);
 				Context.SB.Append(") * ");
 				Params[1].GetCode(Context);
+				Context.SB.Append(")");
 				return;
 			}
 
