@@ -119,10 +119,11 @@ namespace Ralnotec
 
         internal override void GetCode(TCSCompileContext Context)
         {
-            // Every number is printed as a double in the invariant culture, so the decimal point
-            // is always "." whatever the user locale.
-            Context.SB.Append(Convert.ToDouble(Result)
-                .ToString(CultureInfo.InvariantCulture));
+            // Longs and decimals are printed in their own type, every other number as a double;
+            // all in the invariant culture, so the decimal point is always "." whatever the user locale.
+            Context.SB.Append(Result is long || Result is ulong || Result is decimal
+                ? Convert.ToString(Result, CultureInfo.InvariantCulture)
+                : Convert.ToDouble(Result).ToString(CultureInfo.InvariantCulture));
 
             //append numeric suffix for double/float/decimal
             if (Result is double) Context.SB.Append("d");
