@@ -104,10 +104,15 @@ namespace Ralnotec
                     Params.Expressions[0] = PathString; //restore
                     break;
                 case eExternCLCReferenceType.Embedded:
-                    BW.Write(504);
                     // The load is forced here as well, since the sub-calculation is written
                     // inline.
                     if (Result == null) GetResult(null);
+                    if (Result == null)
+                    {
+                        SaveContext.ErrorMsgs.Add("ExternCLC not found: " + Params[0].Result?.ToString());
+                        return;
+                    }
+                    BW.Write(504);
                     (Result as TExternCLC).ParentCalc.SaveToStream(BW, SaveContext);
                     break;
             }
