@@ -21,11 +21,11 @@ namespace Ralnotec
         {
             Context.SB.Append("OE_RoundPolyline.GetResult(");
             Params[0].GetCode(Context);
-            Context.SB.Append(" as IList, ");
+            Context.SB.Append(" as IList, System.Convert.ToDouble(");
             Params[1].GetCode(Context);
-            Context.SB.Append(", ");
+            Context.SB.Append("), System.Convert.ToInt32(");
             Params[2].GetCode(Context);
-            Context.SB.Append(")");
+            Context.SB.Append("))");
         }
 
         internal override void SaveToStream(BinaryWriter BW, TSaveContext SaveContext)
