@@ -328,8 +328,8 @@ namespace Ralnotec
             {
                 try
                 {
-                    ((dynamic)Context.IO)["IsExternCLC"] = Context.CLCs.Count > 0;
                     Context.CLCs.Push(this);
+                    ((dynamic)Context.IO)["IsExternCLC"] = Context.CLCs.Count > 1;
                     if (ResetVals)
                     {
                         ResetValues();
