@@ -37,7 +37,7 @@ namespace Ralnotec {
             }
             // Reports the occupied area so the layout can place the next output below it; the
             // padded sizes are used when a frame is drawn.
-            Context.SizeStack.Enlarge(Container.X, Container.Y - Sz.Up, Container.X + Sz.Width, Container.Y + Sz.Down);
+            Context.SizeStack.Enlarge(Container.X, Container.Y, Container.X + Sz.Width, Container.Y + Sz.Up + Sz.Down);
         }
         void IVisualComponent.ExportToXML(TContext Context, int ActiveSet, int Language, XmlElement E) {
             E.InnerText = Message;

@@ -30,7 +30,7 @@ namespace Ralnotec
     void IVisualComponent.DrawBMP(TContext Context, int ActiveSet, int Language, VisualComponent Container)
     {
       VCSize VCS = CF.GetTextSize(Container.Settings[ActiveSet].Style.Font2, Message);
-      Context.SizeStack.Enlarge(Container.X, Container.Y - VCS.Up, Container.X + VCS.Width, Container.Y + VCS.Down);
+      Context.SizeStack.Enlarge(Container.X, Container.Y, Container.X + VCS.Width, Container.Y + VCS.Up + VCS.Down);
       CF.DrawText(Context.MF, Container.Settings[ActiveSet].Style.Font2, Message, Container.X, Container.Y + VCS.Up, CF.BlackBrush.Value);
     }
 
