@@ -329,7 +329,7 @@ namespace Ralnotec
 						double s = Convert.ToDouble(sValue);
 						double r = Convert.ToDouble(rValue);
 						// Only one wall is checked here, the h side; b is not read.
-						double ratio = (h - s - 2.0 * r) / s;
+						double ratio = (h - 2.0 * s - 2.0 * r) / s;
 						if (ratio <= 33.0 * e)
 						{
 							return 1;
