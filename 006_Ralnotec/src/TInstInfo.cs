@@ -49,9 +49,8 @@ namespace Ralnotec
         public Boolean IntersectWith(RectangleF R)
         {
             var RR = new RectangleF(X - Left, Y, Width, Height);
-            // True only when the box partly overlaps R; a box that fully contains R does not
-            // count.
-            return RR.IntersectsWith(R) && !RR.Contains(R);
+            // True when the box overlaps R in any way, including a box that fully contains R.
+            return RR.IntersectsWith(R);
         }
         
     }
