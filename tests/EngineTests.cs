@@ -14,6 +14,22 @@ namespace Tests
     /// </summary>
     public class EngineTests
     {
+        /// <summary>
+        /// The example plus a loop that the export constructor builds from 3 down to 1:
+        /// down = 3 + 2 + 1.
+        /// </summary>
+        private static TCalculation Build()
+        {
+            TCalculation C = SampleCalculation.Build();
+            C.Variables.AddVariable(new TDouble("j"));
+            C.Variables.AddVariable(new TDouble("down"));
+            Func<string, VarPointer> V = Name => new VarPointer(C.Variables[Name], null, C);
+            C.Program.IL.Instructions = C.Program.IL.Instructions.Concat(new Instruction[] {
+                Set(9, V("down"), N(0)),
+                new FOR(10, V("j"), N(3), N(1), IL(Set(10, V("down"), new Plus(V("down"), V("j"))))) }).ToArray();
+            return C;
+        }
+
         private static void AssertResults(TMasterCLC Master)
         {
             Assert.False(Master.Context.Trace.HasErrors, Master.Context.Trace.CalcExeErrorReport);
@@ -21,13 +37,14 @@ namespace Tests
             Assert.Equal("k is three", Master["label"]);
             Assert.Equal(true, Master["ok"]);
             Assert.Equal(2.0, (double)Master["root"], 9);
+            Assert.Equal(6.0, Master["down"]);
         }
 
         [Fact]
         public void SavedCalculationRunsFromStringAndFile()
         {
             var FromString = new TMasterCLC();
-            FromString.LoadFromString(SampleCalculation.Build().SaveToString());
+            FromString.LoadFromString(Build().SaveToString());
             FromString.IO["Count"] = 4.0;
             FromString.Calculate(0);
             AssertResults(FromString);
@@ -38,7 +55,7 @@ namespace Tests
                 using (var BW = new BinaryWriter(File.Create(FileName)))
                 {
                     BW.Write(170005);
-                    SampleCalculation.Build().SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
+                    Build().SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
                 }
                 var FromFile = new TMasterCLC(FileName);
                 FromFile.IO["Count"] = 4.0;

@@ -199,6 +199,8 @@ namespace Ralnotec
             Default.GetCode(Context);
             Context.SB.AppendLine("}");
           }
+          else
+            Context.SB.AppendLine("{ }");
         }
       }
       else if (Default.Instructions.Length > 0)
@@ -513,7 +515,7 @@ namespace Ralnotec
     public override VisualComponent DrawBMP(TContext Context, int ActiveSet, int Language, VisualComponent PrevVC)
     {
       Condition.GetResult(Context);
-      if ((Boolean)Condition.Result)
+      if (Convert.ToBoolean(Condition.Result))
         return TrueBranch.DrawBMP(Context, ActiveSet, Language, PrevVC);
       else
         return FalseBranch.DrawBMP(Context, ActiveSet, Language, PrevVC);
@@ -830,7 +832,7 @@ namespace Ralnotec
         if (double.IsNaN(EndValue))  // For indeterminacy, assume rising
           return true;
       }
-      return true;
+      return false;
     }
   }
 
