@@ -105,13 +105,14 @@ namespace Tests
         /// cls = EUROCODE.SteelSectionBendingClass(IO.Section, 355e6);   // class 1 at 235e6
         /// SENMODIFICATOR.ChangeCompositeAction(0.5); cmds = SENMODIFICATOR.GetCommands();
         /// t = new Table(2); t[1][1].Value = 7; cell = t[1][1].Value;
+        /// cube = MATH.SolveCubicEquation(1, 0, 0, -1).rootOne;        // the real root of x³ - 1
         /// </code>
         /// </summary>
         [Fact]
         public void ScriptCallsTheBuiltInObjects()
         {
             var C = new TCalculation();
-            foreach (string Name in new[] { "total", "found", "cls", "cell" }) C.Variables.AddVariable(new TDouble(Name));
+            foreach (string Name in new[] { "total", "found", "cls", "cell", "cube" }) C.Variables.AddVariable(new TDouble(Name));
             C.Variables.AddVariable(new TString("cmds"));
             C.Variables.AddVariable(new TObject("p"));
             C.Variables.AddVariable(new TObject("t"));
@@ -126,7 +127,8 @@ namespace Tests
                 Set(5, V("cmds"), Call("SENMODIFICATOR", "GetCommands", L())),
                 Set(6, V("t"), new Initializer(S("Table"), L(N(2)), C)),
                 Set(7, CellValue(), N(7)),
-                Set(8, V("cell"), CellValue())));
+                Set(8, V("cell"), CellValue()),
+                Set(9, V("cube"), new GetField(Call("MATH", "SolveCubicEquation", L(N(1), N(0), N(0), N(-1))), "rootOne", false))));
 
             var Master = new TMasterCLC();
             Master.LoadFromString(C.SaveToString());
@@ -139,7 +141,7 @@ namespace Tests
             Master.Calculate(0);
 
             Assert.False(Master.Context.Trace.HasErrors, Master.Context.Trace.CalcExeErrorReport);
-            Assert.Equal(new object[] { 2.0, 3.0, 2.0, 7.0 }, new[] { Master["total"], Master["found"], Master["cls"], Master["cell"] });
+            Assert.Equal(new object[] { 2.0, 3.0, 2.0, 7.0, 1.0 }, new[] { Master["total"], Master["found"], Master["cls"], Master["cell"], Master["cube"] });
             Assert.Equal("ChangeCompositeAction(" + CF.DoubleToStr(0.5, 4) + ");", Master["cmds"]);
         }
     }

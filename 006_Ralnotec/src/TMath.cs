@@ -165,9 +165,15 @@ namespace Ralnotec
 
 				Complex NumExp = -27 * A * A * discriminant;
 				// This is the cube root of (D_1 + sqrt(-27A²·disc))/2. Multiplying it by the three
-				// cube roots of unity gives the three roots. If this value is 0, the D_0/TempC
-				// term divides by zero.
-				Complex WurN3 = Complex.Pow(((Complex)D_1 + Complex.Pow(NumExp, 0.5)) / 2, (1.0 / 3.0));
+				// cube roots of unity gives the three roots. The sign of the square root giving the
+				// larger magnitude is used, so the D_0/TempC term does not divide by zero.
+				Complex SqrtNum = Complex.Pow(NumExp, 0.5);
+				Complex Inner = ((Complex)D_1 + SqrtNum) / 2;
+				if (Complex.Abs((Complex)D_1 - SqrtNum) > Complex.Abs((Complex)D_1 + SqrtNum))
+					Inner = ((Complex)D_1 - SqrtNum) / 2;
+				Complex WurN3 = (discriminant < 0)
+					? new Complex(System.Math.Sign(Inner.Real) * System.Math.Pow(System.Math.Abs(Inner.Real), 1.0 / 3.0), 0)
+					: Complex.Pow(Inner, (1.0 / 3.0));
 
 				List<Complex> TempList = new List<Complex>(3);
 				for (int i = 0; i < 3; i++)
