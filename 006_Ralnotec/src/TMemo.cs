@@ -80,9 +80,9 @@ namespace Ralnotec
 			}
 			set
 			{
-				// Doubled backslashes and forward slashes become single backslashes and the
-				// extension is forced, so "a/b\\c.xml" becomes "a\b\c.clc". A null value throws.
-				_FileName = Path.ChangeExtension(value.Replace(@"\\", @"\").Replace(@"/", @"\"), ".clc");
+				// Doubled backslashes, except a leading pair, and forward slashes become single
+				// backslashes and the extension is forced, so "a/b\\c.xml" becomes "a\b\c.clc". A null value throws.
+				_FileName = Path.ChangeExtension((value.StartsWith(@"\\") ? @"\" : "") + value.Replace(@"\\", @"\").Replace(@"/", @"\"), ".clc");
 				NotifyPropertyChanged(nameof(FileName));
 			}
 		}
@@ -476,7 +476,7 @@ namespace Ralnotec
 			foreach (string s in FormNames) BW.Write(s);
 
 			BW.Write((int)URLs.Length);
-			foreach (string s in URLs) BW.Write(s);
+			foreach (string s in URLs) BW.Write(s ?? "");
 
 			BW.Write(Math.Sqrt(CheckExportLicence()));
 			BW.Write(CalcType);
@@ -485,7 +485,7 @@ namespace Ralnotec
 			BW.Write(PluginNameSource ?? "");
 
 			BW.Write(FormDescriptions.Length);
-			foreach (string s in FormDescriptions) BW.Write(s);
+			foreach (string s in FormDescriptions) BW.Write(s ?? "");
 		}
 
 		internal void SaveToXml(XmlNode CalcNode)
