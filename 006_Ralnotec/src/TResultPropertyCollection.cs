@@ -55,6 +55,7 @@ namespace Ralnotec
             {
                 _ResultVariables = value;
                 _ResultVariables_Numeric = null;
+                _ResultProperties = null;
                 _ResultProperties_Numeric = null;
                 _ResultVariables_String = null;
                 _ResultProperties_String = null;
