@@ -290,13 +290,19 @@ namespace Ralnotec {
         /// </summary>
         public object GetComponentStructure() {
             if (Shapes.Count == 1)
-                return new TStructure("Component") { ["Shape.Point", true] = Shapes[0] };
+                return new TStructure("Component") { ["Shape.Point", true] = PointList(Shapes[0]) };
             else {
                 List<object> L = new List<object>();
                 foreach (List<PointF> Points in Shapes)
-                    L.Add(new TStructure("Component") { ["Shape.Point", true] = Points });
+                    L.Add(new TStructure("Component") { ["Shape.Point", true] = PointList(Points) });
                 return L;
             }
+        }
+        private List<object> PointList(List<PointF> Points) {
+            List<object> L = new List<object>();
+            foreach (PointF P in Points)
+                L.Add(new TStructure("Point") { ["X"] = P.X, ["Y"] = P.Y });
+            return L;
         }
         /// <summary>
         /// The structure must hold a Point list whose entries each have X and Y.
