@@ -186,7 +186,7 @@ namespace Ralnotec
             // Null or empty text never matches.
             if (string.IsNullOrEmpty(Text)) return false;
 
-            if (Description.IndexOf(Text, 0, StringComparison.OrdinalIgnoreCase) >= 0) return true;
+            if (Description != null && Description.IndexOf(Text, 0, StringComparison.OrdinalIgnoreCase) >= 0) return true;
             if (_Errors != null && _Errors.FirstOrDefault(E => E.IndexOf(Text, 0, StringComparison.OrdinalIgnoreCase) >= 0) != null) return true;
             if (_Notes != null && _Notes.FirstOrDefault(N => N.IndexOf(Text, 0, StringComparison.OrdinalIgnoreCase) >= 0) != null) return true;
             return false;
