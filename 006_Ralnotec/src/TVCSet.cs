@@ -155,7 +155,7 @@ namespace Ralnotec
       SetNode.SetAttribute("Prev", Previous_ID);
       SetNode.SetAttribute("Style", ((byte)DrawStyle).ToString());
 
-      if (StyleName == "" && Style.IsDefault)
+      if (StyleName == "" && (Style == null || Style.IsDefault))
         SetNode.SetAttribute("StyleName", TUserStyles.DefaultStyleName);
       else
       {
@@ -168,7 +168,7 @@ namespace Ralnotec
           Style.SaveToXml(SetNode);
       }
 
-      EqStyle.SaveToXml(SetNode);
+      (EqStyle ?? new TEqStyle()).SaveToXml(SetNode);
       return SetNode;
     }
 
@@ -182,7 +182,7 @@ namespace Ralnotec
         DrawStyle = DrawStyle,
         StyleName = StyleName,
         Style = Style != null ? (StyleName != "" ? Style : Style.Clone()) : null,
-        EqStyle = EqStyle.Clone(),
+        EqStyle = EqStyle != null ? EqStyle.Clone() : null,
       };
     }
 
