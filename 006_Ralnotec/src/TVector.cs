@@ -46,7 +46,7 @@ namespace Ralnotec
         }
         int IMyList.Count
         {
-            get { return m_numComp; }
+            get { return m_myVector.Count; }
         }
         void IMyList.SetValue(int Index, object Value)
         {
@@ -307,10 +307,10 @@ namespace Ralnotec
         {
             if (m_myVector.Count == 2)
             {
-                TVector v1 = this;
+                TVector v1 = new TVector(m_myVector.Cast<object>().ToArray());
                 v1.Normalize();
-                TVector v2 = mV;
-                mV.Normalize();
+                TVector v2 = new TVector(mV.GetVector().Cast<object>().ToArray());
+                v2.Normalize();
                 double c1,c2;
                 c1 = v1.CrossProduct(v2)[0];
                 c2= v1.DotProduct(v2);
@@ -326,13 +326,14 @@ namespace Ralnotec
             if (m_myVector.Count == 3)
             {
                 double InternalProduct = this.DotProduct(Axis);
-                TVector secMbr = Axis;
+                TVector secMbr = new TVector(Axis.GetVector().Cast<object>().ToArray());
                 secMbr.MultipleByScalar(InternalProduct);
                 TVector fstMbr = this.SubstractAndCreateVector(secMbr);
                 TVector crossProduct = Axis.CrossProduct(fstMbr);
 
                 fstMbr.MultipleByScalar(Math.Cos(fi));
                 crossProduct.MultipleByScalar(Math.Sin(fi));
+                this.Zero();
                 this.AddVector(fstMbr);
                 this.AddVector(crossProduct);
                 this.AddVector(secMbr);
@@ -348,7 +349,7 @@ namespace Ralnotec
             if (m_myVector.Count == 3)
             {
                 double InternalProduct = this.DotProduct(Axis);
-                TVector secMbr = Axis;
+                TVector secMbr = new TVector(Axis.GetVector().Cast<object>().ToArray());
                 secMbr.MultipleByScalar(InternalProduct);
                 TVector fstMbr = this.SubstractAndCreateVector(secMbr);
                 TVector crossProduct = Axis.CrossProduct(fstMbr);
