@@ -91,7 +91,7 @@ namespace Ralnotec
                     if (!SaveContext.GetExternCLCName(CLC.Header.FileName, out PathInZIP, out FullPath))
                     {
                         BinaryWriter BW2 = new BinaryWriter(File.Open(FullPath, FileMode.Create));
-                        BW2.Write(170005);
+                        BW2.Write(Constants.DataFileVersion);
                         CLC.SaveToStream(BW2, SaveContext);
                         BW2.Close();
                     }

@@ -234,7 +234,7 @@ namespace Ralnotec
             {
                 using (BinaryWriter BW = new BinaryWriter(MS))
                 {
-                    BW.Write(170005);
+                    BW.Write(Constants.DataFileVersion);
                     SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
                     BW.Flush();
                     return Convert.ToBase64String(MS.ToArray());

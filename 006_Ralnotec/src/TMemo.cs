@@ -215,7 +215,7 @@ namespace Ralnotec
 			CalcType = 1;
 
 			Date = DateTime.Now.Date;
-			SourceFileVersion = 170005;
+			SourceFileVersion = Constants.DataFileVersion;
 			CLCVersion = 1;
 			// Set through the field so no change notification is raised during construction.
 			_GUID = Guid.NewGuid().ToString();
@@ -268,7 +268,7 @@ namespace Ralnotec
 
 			// This check comes after the CLC version is read, so SourceFileVersion is already set
 			// when a newer file is rejected.
-			if (Version > 170005) throw new Exception(Messages.NewerVersionException + "\n" + FileName);
+			if (Version > Constants.DataFileVersion) throw new Exception(Messages.NewerVersionException + "\n" + FileName);
 
 			Languages.Clear();
 			int LanguageCount = BR.ReadInt32();
@@ -552,7 +552,7 @@ namespace Ralnotec
 			CalcType = 1;
 
 			Date = DateTime.Now.Date;
-			SourceFileVersion = 170005;
+			SourceFileVersion = Constants.DataFileVersion;
 			CLCVersion = 1;
 			_GUID = Guid.NewGuid().ToString();
 

@@ -18,7 +18,7 @@ namespace EngineExample
             string FileName = Path.GetFullPath(args.Length > 0 ? args[0] : "EngineExample.clc");
             using (var BW = new BinaryWriter(File.Create(FileName)))
             {
-                BW.Write(170005);
+                BW.Write(Constants.DataFileVersion);
                 SampleCalculation.Build().SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
             }
             Console.WriteLine("Saved " + FileName);
