@@ -46,6 +46,10 @@ namespace CalcExe
         {
             try
             {
+                // A socket that was connected once cannot connect again, so each connection takes a
+                // new one.
+                Socket.Close();
+                Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP);
                 IPAddress localhost = IPAddress.Parse("127.0.0.1");
                 IPEndPoint endpoint = new IPEndPoint(localhost, Program.Port);
 
@@ -72,14 +76,14 @@ namespace CalcExe
 
         internal void SendRequests()
         {
-            if (!Connected) { Socket.Close(); Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP); Connect(); }
+            if (!Connected) Connect();
             LogResponse("Requests sent...");
             SendMessage(string.Join("\r\n", CMD.Lines) + "\r\n");
         }
 
         internal void SendRequests(string Filename)
         {
-            if (!Connected) { Socket.Close(); Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP); Connect(); }
+            if (!Connected) Connect();
             LogResponse("Requests sent...");
             // The file is sent on a background task, one line per send with CRLF added back.
             Task.Factory.StartNew(() => {

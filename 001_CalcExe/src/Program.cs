@@ -93,7 +93,8 @@ namespace CalcExe
                 Exceptions.Add(Ex);
             }
 
-            // Main's finally does not run when the process terminates here, so the report is written now.
+            // Main's finally does not run when the process terminates here, so the report is
+            // written now.
             if (UE.IsTerminating)
             {
                 SaveReport();

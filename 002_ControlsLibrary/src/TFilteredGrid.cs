@@ -72,10 +72,10 @@ namespace ControlsLibrary
 					MaxLength = Math.Max(MaxLength, R[ColIndex].ToString().Length);
 				}
 			// An item is checked when its quote-doubled text appears in the saved clause as a whole
-			// quoted value.
+			// quoted value; the closing bracket becomes " OR " so the last value is found alike.
+			string Clause = (Columns[ColIndex].Tag ?? "").ToString().TrimEnd(')') + " OR ";
 			for (int i = 0; i < ListBox.Items.Count; i++)
-				ListBox.SetItemChecked(i, (Columns[ColIndex].Tag ?? "").ToString().Contains("='" + ListBox.Items[i].ToString().Replace("'", "''") + "' OR ")
-					|| (Columns[ColIndex].Tag ?? "").ToString().EndsWith("='" + ListBox.Items[i].ToString().Replace("'", "''") + "')"));
+				ListBox.SetItemChecked(i, Clause.Contains("='" + ListBox.Items[i].ToString().Replace("'", "''") + "' OR "));
 
 			ListBox.Location = new Point(GetColumnDisplayRectangle(ColIndex, true).Left, 20);
 			// Example: a longest value of 40 characters gives 30 + 5 × 40 = 230 pixels, with 150

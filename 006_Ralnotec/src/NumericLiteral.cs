@@ -119,8 +119,8 @@ namespace Ralnotec
 
         internal override void GetCode(TCSCompileContext Context)
         {
-            // Longs and decimals are printed in their own type, every other number as a double;
-            // all in the invariant culture, so the decimal point is always "." whatever the user locale.
+            // Longs and decimals are printed in their own type, every other number as a double; all
+            // in the invariant culture, so the decimal point is always "." whatever the user locale.
             Context.SB.Append(Result is long || Result is ulong || Result is decimal
                 ? Convert.ToString(Result, CultureInfo.InvariantCulture)
                 : Convert.ToDouble(Result).ToString(CultureInfo.InvariantCulture));

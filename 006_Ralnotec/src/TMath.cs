@@ -168,9 +168,7 @@ namespace Ralnotec
 				// cube roots of unity gives the three roots. The sign of the square root giving the
 				// larger magnitude is used, so the D_0/TempC term does not divide by zero.
 				Complex SqrtNum = Complex.Pow(NumExp, 0.5);
-				Complex Inner = ((Complex)D_1 + SqrtNum) / 2;
-				if (Complex.Abs((Complex)D_1 - SqrtNum) > Complex.Abs((Complex)D_1 + SqrtNum))
-					Inner = ((Complex)D_1 - SqrtNum) / 2;
+				Complex Inner = (Complex.Abs(D_1 - SqrtNum) > Complex.Abs(D_1 + SqrtNum) ? D_1 - SqrtNum : D_1 + SqrtNum) / 2;
 				Complex WurN3 = (discriminant < 0)
 					? new Complex(System.Math.Sign(Inner.Real) * System.Math.Pow(System.Math.Abs(Inner.Real), 1.0 / 3.0), 0)
 					: Complex.Pow(Inner, (1.0 / 3.0));

@@ -81,7 +81,8 @@ namespace Ralnotec
 			set
 			{
 				// Doubled backslashes, except a leading pair, and forward slashes become single
-				// backslashes and the extension is forced, so "a/b\\c.xml" becomes "a\b\c.clc". A null value throws.
+				// backslashes and the extension is forced, so "a/b\\c.xml" becomes "a\b\c.clc". A null
+				// value throws.
 				_FileName = Path.ChangeExtension((value.StartsWith(@"\\") ? @"\" : "") + value.Replace(@"\\", @"\").Replace(@"/", @"\"), ".clc");
 				NotifyPropertyChanged(nameof(FileName));
 			}

@@ -68,7 +68,8 @@ namespace Ralnotec.ConcreteDLL
 					return tStructure;
 				}
 			}
-			// Reaching this point means all setup calls and diagram points succeeded, so this always reports OK.
+			// Reaching this point means all setup calls and diagram points succeeded, so this always
+			// reports OK.
 			tStructure["Result"] = error;
 			tStructure["Msg"] = error.ToString();
 			return tStructure;

@@ -51,19 +51,23 @@ namespace Ralnotec.ConcreteDLL.Designer
                          TInterfaceObjectBaseContext ToolBoxContext)
         {
             Calculator = Calculators.GetSectReinfDesigner();
+            _designReinfSave = DesignReinf;
+            PrepareAddData0();
+
+            // Store interior context
+            _toolBoxContext = ToolBoxContext;
+        }
+
+        private void PrepareAddData0()
+        {
             // AddData 0 is the default set used by the overloads that take no AddData ID.
             Calculator.InitialiseDesignAddData(0, 0);
-
-            _designReinfSave = DesignReinf;
 
             if (_designReinfSave != null)
             {
                 foreach (PointD point in _designReinfSave)
                     Calculator.SetPointOfReinforcementDiagIntoDesignAddData(0, point.X, point.Y);
             }
-
-            // Store interior context
-            _toolBoxContext = ToolBoxContext;
         }
         /// <summary>
         /// After the engine reset AddData 0 is created again, because the parameterless overloads
@@ -72,13 +76,7 @@ namespace Ralnotec.ConcreteDLL.Designer
         public void ClearAndPrepareForNewCalculation()
         {
             Calculator.ClearAndPrepareForNewCalculation();
-            Calculator.InitialiseDesignAddData(0, 0);
-
-            if (_designReinfSave != null)
-            {
-                foreach (PointD point in _designReinfSave)
-                    Calculator.SetPointOfReinforcementDiagIntoDesignAddData(0, point.X, point.Y);
-            }
+            PrepareAddData0();
         }
 
         public Wrappers.XEP_EveryDesignStepCalculationOutWrapper EveryDesignStepCalculationInfo(Wrappers.XEP_EveryDesignStepCalculationInWrapper input)
