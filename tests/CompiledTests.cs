@@ -18,6 +18,7 @@ namespace Tests
         /// SampleCalculation plus: class Box { double w = 3; double Area(double h) { return w * h; } }
         /// b = new Box(); area = b.Area(2);   (area = 6, result RESULT.5)
         /// fl = 20 / Floor(7, 2);   (20 / 6, RESULT.6)
+        /// SaveResults(ResultType.Member, "k");   (the results as structure k, in IO under Results.Member.k)
         /// </summary>
         private static TCalculation Build()
         {
@@ -42,7 +43,8 @@ namespace Tests
             C.Program.IL.Instructions = C.Program.IL.Instructions.Concat(new Instruction[] {
                 Set(V("b"), new Initializer(new StringLiteral("Box"), new ExpressionList(), C)),
                 Set(V("area"), new GetMethod(V("b"), "Area", Args, false)),
-                Set(V("fl"), new Divide(new NumericLiteral(20.0), new NumOpFLOOR(SampleCalculation.L(new NumericLiteral(7.0), new NumericLiteral(2.0))))) }).ToArray();
+                Set(V("fl"), new Divide(new NumericLiteral(20.0), new NumOpFLOOR(SampleCalculation.L(new NumericLiteral(7.0), new NumericLiteral(2.0))))),
+                new TCommand(new OE_SaveResults(SampleCalculation.L(new GetField(new StaticObject("ResultType"), "Member", false), new StringLiteral("k")))) }).ToArray();
             return C;
         }
 
@@ -86,6 +88,7 @@ namespace Tests
             // A second run starts again from the defaults (ResetValues) and reads IO anew.
             Master.IO["Count"] = 2.0;
             Assert.Equal(5.0, Master.CompiledCLC.Calculate(Master.IO, true)[0]);
+            Assert.Equal(5.0, ((TStructure)Master.IO["Results.Member.k", false])["sum"]);
         }
 
         /// <summary>
@@ -111,6 +114,33 @@ namespace Tests
                 Assert.Equal(Master.ParentCalc.Results.ResultVariables.Select(V => Master[V]), Loaded.CompiledCLC.Calculate(Loaded.IO, true));
             }
             finally { File.Delete(FileName); }
+        }
+
+        /// <summary>
+        /// Compiled code calls LoadExternCLC("Sub.clc") twice: the second call finds the calculation
+        /// that the first one loaded (its file is gone by then) instead of reading it again.
+        /// </summary>
+        [Fact]
+        public void ExternClcIsLoadedOnceByItsRelativeName()
+        {
+            TMasterCLC Master = Interpreted();
+            AssertCompiled(Master.ParentCalc.Compile());
+            string Dir = Path.Combine(Path.GetTempPath(), "CompiledTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            try
+            {
+                foreach (string Name in new[] { "Main.clc", "Sub.clc" })
+                    using (var BW = new BinaryWriter(File.Create(Path.Combine(Dir, Name))))
+                    {
+                        BW.Write(170005);
+                        Master.ParentCalc.SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
+                    }
+                var Code = new TCompiledClass { Context = new TCompiledContext(new TMasterCLC(Path.Combine(Dir, "Main.clc"))) };
+                Assert.NotNull(Code.LoadExternCLC("Sub.clc"));
+                File.Delete(Path.Combine(Dir, "Sub.clc"));
+                Assert.NotNull(Code.LoadExternCLC("Sub.clc"));
+            }
+            finally { Directory.Delete(Dir, true); }
         }
 
         [Fact]
@@ -171,8 +201,8 @@ namespace Tests
                     // The fast-parsing delimiters written plainly: ( ) : ; and space.
                     string Plain = new string(Replies[0][2].Select(Ch => Ch >= '\uFDD0' && Ch <= '\uFDD4' ? "():; "[Ch - '\uFDD0'] : Ch).ToArray());
                     Assert.Equal(new[] {
-                        "(:Res :S 0 :C 1 :V 30.000000;1;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )",
-                        "(:Res :S 0 :C 2 :V 5.000000;0;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )" },
+                        "(:Res ;S 0;:C 1 ;:V 30.000000;1;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )",
+                        "(:Res ;S 0;:C 2 ;:V 5.000000;0;2.000000;6.000000;3.333333; :VS \"k is three\"; :EWN ; )" },
                         Plain.Split(new[] { "\r\n" }, StringSplitOptions.None));
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Interop.EP_ConcreteToolboxLib;
 using Ralnotec;
+using Ralnotec.ConcreteDLL.CsCreator;
 using Ralnotec.ConcreteDLL.Designer;
 using Ralnotec.ConcreteDLL.Utils;
 using Xunit;
@@ -37,6 +38,16 @@ namespace Tests
             Assert.Contains(Trace.RuntimeErrors, E => E.Message.Contains("Invalid force index = 2"));
             Assert.Contains(Trace.RuntimeErrors, E => E.Message.Contains("BiaxCoefs size = 1"));
             Assert.Contains(Trace.RuntimeErrors, E => E.Message.Contains("CSS was not created"));
+        }
+
+        [Fact]
+        public void CsCreator_MoveCseMovesTheSectionItNames()
+        {
+            var C = new Ralnotec.ConcreteDLL.ConcreteDLL(true, new TTraceInfo(null));
+            var Shape = new List<object> { new PointD(0, 0), new PointD(0.3, 0), new PointD(0.3, 0.5) };
+            Assert.Equal(XEP_eCreateResult.eCreateResult_OK, C.Creator.CreateCs4MoreShapes(C.Creator.CreateCreateCs4MoreShapesIn(1, Shape, new List<object> { new PointD(0, 0), new PointD(0.002, 30e6) })).Result);
+            Assert.Equal(XEP_cssMoveResult_IDLWrapper.eEP_MoveCseResult_NoCse4Move, C.Creator.MoveCse(C.Creator.CreateMoveCseIn(7)).Result);
+            Assert.Equal(XEP_cssMoveResult_IDLWrapper.eEP_MoveCseResult_OK, C.Creator.MoveCse(C.Creator.CreateMoveCseIn(1)).Result);
         }
 
         [Fact]
@@ -115,6 +126,19 @@ namespace Tests
             Assert.Equal(Expected, Master["as"]);
             Assert.Equal(-1.0, Master["bad"]);
             Assert.Contains("CSS was not created", Master.Context.Trace.RuntimeErrors[0].Message);
+        }
+
+        /// <summary>
+        /// A compressed section whose moment is too large for the compression zone (no real depth
+        /// x, marked -999) needs steel.
+        /// </summary>
+        [Fact]
+        public void DesignerRectangle_OverloadedCompressedSectionNeedsSteel()
+        {
+            var D = new TDesigner_Rectangle { ConcreteMaterial = S("fck", 30e6, "n", 2.0, "Bilinear", false, "eps_c2", 0.002, "eps_cu2", 0.0035), ReinfMaterial = S("fyk", 500e6, "Es", 200e9) };
+            D.SetSafetyParams(1.15, 1.5, 1);
+            Assert.Equal(-999.0, D.GetPODParams(0.3, 0.5, -3e6, 1e7)["x"]);
+            Assert.True((double)((D.CalculateArea(0.3, 0.5, -3e6, 1e7)["Up"] as TStructure)["As_req"]) > 0);
         }
     }
 }

@@ -146,6 +146,16 @@ namespace Tests
                 new TCollapsibleBlock(9, IL(), NewVCID(), true, L(S("Caption")), new TVCSetting()),
                 new TPageBreak(10, NewVCID(), new TVCSetting())));
             AssertReloads();
+
+            // A set stored as the default-style marker (visible, no link, draw style, marker, equation
+            // style) gets its own copy of the default style, so editing it leaves the default alone.
+            var MS = new MemoryStream();
+            var BW = new BinaryWriter(MS);
+            BW.Write(true); BW.Write(""); BW.Write((byte)0); BW.Write(TUserStyles.DefaultStyleName); BW.Write((byte)0);
+            MS.Position = 0;
+            var Set = new TVCSet(new TLoadContext(new TMasterCLC(), C) { BR = new BinaryReader(MS), Version = 170005 });
+            Set.Style.FixX = 5;
+            Assert.Equal(0f, C.UserStyles.DefaultStyle.FixX);
         }
     }
 }

@@ -35,6 +35,10 @@ namespace Tests
                 Read.Add((Code > 255 ? ((Tokens)Code).ToString() : ((char)Code).ToString()) + ":" + (Code == (int)Tokens.NUMBER ? L.TokenValue.D : L.TokenValue.S));
             Assert.Equal(new[] { "ID:x", "=:=", "NUMBER:1.5", "+:+", "STRING:a b", ";:;", "TEXT:TEXT", "(:(", "STRING:hi", "):)", "GE:>=", "NUMBER:2", ";:;" }, Read);
             Assert.IsType<float>(L.TokenValue.D);
+            // The suffix is matched in either case.
+            L = Lex(new ExtendedTextBox() { Text = "2F" });
+            Assert.Equal((int)Tokens.NUMBER, L.GetNextToken());
+            Assert.Equal((object)2f, L.TokenValue.D);
 
             // ReadTokens took the highest id, so a new id for a visual component comes after it.
             Assert.Equal(VCID.GetVCID(8), new Range(ETB, L.TokenList[0].Start, L.TokenList[0].End).GetVC_ID(true));

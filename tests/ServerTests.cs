@@ -408,4 +408,22 @@ namespace Tests
             }
         }
     }
+
+    public class DataCacheTests
+    {
+        /// <summary>
+        /// ReleaseMemory drops a 2D member that nothing uses or references, and swaps the rest.
+        /// </summary>
+        [Fact]
+        public void ReleaseMemoryDropsUnusedUnreferenced2DMembersAndSwapsTheRest()
+        {
+            var DC = new CalcExe.TDataCache();
+            foreach (string Key in new[] { "Member2D.Free", "Member2D.Used", "Beam.B1" }) DC.Members[Key] = new CalcExe.TMember(Key);
+            DC.Members["Beam.B1"].ReferencedMembers.Add("Member2D.Used");
+            foreach (var M in DC.Members.Values) { M.StartUsing(DC); M.StopUsing(DC); }
+            DC.ReleaseMemory();
+            Assert.Equal(new[] { "Beam.B1", "Member2D.Used" }, DC.Members.Keys.OrderBy(K => K, StringComparer.Ordinal));
+            Assert.True(DC.Members["Beam.B1"].IsSwappedOnDisk);
+        }
+    }
 }

@@ -344,7 +344,7 @@ namespace CalcExe
                     Compiled.Context.Combi = Combi;
                     IOGenerator(Compiled.Context.IO as TStructure, Session.DataCache, Member, Member.Places[PlaceIndex], Combi, Order, CombiOrder);
                     object[] v= Compiled.Calculate(Compiled.Context.IO as TStructure, true);
-                    ResultBuffer.Add(strLbracket + strCollon + "Res" + strSpace + strCollon + "S" + strSpace + Member.Places[PlaceIndex].Key + strSpace + strCollon + "C" + strSpace + Combi.ID.ToString() + strSpace + strCollon + "V" + strSpace + string.Join(strSemiColon, v.Where(res=>!(res is string)).Select(res => ObjectToESAString(res)))
+                    ResultBuffer.Add(strLbracket + strCollon + "Res" + strSpace + strSemiColon + "S" + strSpace + Member.Places[PlaceIndex].Key + strSemiColon + strCollon + "C" + strSpace + Combi.ID.ToString() + strSpace + strSemiColon + strCollon + "V" + strSpace + string.Join(strSemiColon, v.Where(res=>!(res is string)).Select(res => ObjectToESAString(res)))
                                                                                                                                        + strSemiColon + strSpace + strCollon + "VS" + strSpace + string.Join(strSemiColon, v.Where(res => (res is string)).Select(res => ObjectToESAString(res)))
                                                                                                                                        + strSemiColon + strSpace + strCollon + "EWN" + strSpace + MasterCLC.Context.EWN.CalcExeEWN + strSemiColon + strSpace + strRbracket);
                 }

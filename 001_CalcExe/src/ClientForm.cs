@@ -267,9 +267,9 @@ namespace CalcExe
                 List<string> DataToSend = new List<string>() {};
                 // Missing files are skipped without notice. The order of the parts that remain is
                 // fixed.
-                if (System.IO.File.Exists(DataCacheDir + "\\InProperties.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\InProperties.emd") + SF.ParamsDelimiter);
-                if (System.IO.File.Exists(DataCacheDir + "\\Load.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\Load.emd")  + SF.ParamsDelimiter);
-                if (System.IO.File.Exists(DataCacheDir + "\\Setup.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\Setup.emd")  + SF.ParamsDelimiter);
+                if (System.IO.File.Exists(DataCacheDir + "\\InProperties.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\InProperties.emd"));
+                if (System.IO.File.Exists(DataCacheDir + "\\Load.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\Load.emd"));
+                if (System.IO.File.Exists(DataCacheDir + "\\Setup.emd")) DataToSend.Add(System.IO.File.ReadAllText(DataCacheDir + "\\Setup.emd"));
                 string Result = "000000000 LoadDataCache " + string.Join(SF.ParamsDelimiter.ToString(), DataToSend.ToArray());
                 // Materials go as a second command after CmdDelimiter, with a fresh ID.
                 if (System.IO.File.Exists(DataCacheDir + "\\Materials.emd")) Result += SF.CmdDelimiter + ID + " LoadMaterial " + System.IO.File.ReadAllText(DataCacheDir + "\\Materials.emd");

@@ -113,7 +113,11 @@ private void OnClientConnect(IAsyncResult asyn)
 
  try
  {
-  Session=new TSession(MainListeningSocket.EndAccept(asyn));
+  Socket Client=MainListeningSocket.EndAccept(asyn);
+
+  MainListeningSocket.BeginAccept(OnClientConnect,null); // before the set-up, which may fail for this client
+
+  Session=new TSession(Client);
   Session.SessionControl=new TSessionControl(Session);
 
   MainPanel.Invoke(new Action(()=>MainPanel.Controls.Add(Session.SessionControl))); // before the first receive, which may close the session
@@ -121,8 +125,6 @@ private void OnClientConnect(IAsyncResult asyn)
   Session.Socket.BeginReceive(Session.Data,0,Session.Data.Length,SocketFlags.None,OnDataReceived,Session);
 
   if(Program.TraceIO) Session.Input.Add(SF.TimeStamp+"Connected");
-
-  MainListeningSocket.BeginAccept(OnClientConnect,null);
  }
  catch(Exception E)
  {

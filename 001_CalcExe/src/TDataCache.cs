@@ -141,6 +141,8 @@ namespace CalcExe
                 try { if (!Directory.Exists(CacheTempFolder)) Directory.CreateDirectory(CacheTempFolder); }
                 catch (Exception Ex)
                 {
+                    Program.ExceptionAdd(Ex);
+                }
 
                     {   // clear members that are not used at all...
                         // Maps each referenced member key to the keys of the members that
@@ -171,9 +173,6 @@ namespace CalcExe
                             TMember M; Members.TryRemove(Key, out M);
                         }
                     }
-                    
-                    Program.ExceptionAdd(Ex);
-                }
 
 
 

@@ -118,7 +118,7 @@ namespace Parser
                 switch (TokenList[Index].Type)
                 {
                     case "NUMBER":
-                        if (TokenList[Index].Content[TokenList[Index].Content.Length - 1] == 'f')
+                        if (char.ToLower(TokenList[Index].Content[TokenList[Index].Content.Length - 1]) == 'f')
                         {
                             TokenValue.D = Convert.ToSingle(TokenList[Index].Content.Substring(0, TokenList[Index].Content.Length - 1), CultureInfo.InvariantCulture);
                         }

@@ -32,7 +32,7 @@ namespace Ralnotec
             {
                 Context.SB.Append("OE_SaveResults.GetResultStructure(Context, ");
                 Params[1].GetCode(Context);
-                Context.SB.Append(")");
+                Context.SB.Append(".ToString())");
             }
             Context.SB.Append(")");
         }
@@ -95,6 +95,22 @@ namespace Ralnotec
 
             foreach (TVariable mResult in C.ParentCalc.Results.ResultVariables)
                 Result[mResult.Name] = C.Values[mResult.Index];
+
+            return Result;
+        }
+
+        /// <summary>
+        /// The compiled form: the values come from the running compiled calculation's result
+        /// array, which lists the result variables in the same order.
+        /// </summary>
+        public static TStructure GetResultStructure(TCompiledContext Context, string Key)
+        {
+            TStructure Result = new TStructure(Key);
+            TCompiledCLC C = Context.CLCs.Peek();
+            object[] Values = C.__ResultValues;
+
+            for (int i = 0; i < Values.Length; i++)
+                Result[C.ParentCalc.Results.ResultVariables[i].Name] = Values[i];
 
             return Result;
         }

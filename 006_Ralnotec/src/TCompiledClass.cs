@@ -12,16 +12,12 @@ namespace Ralnotec
         public TCompiledCLC LoadExternCLC(string CLC)
         {
             TCalculation T;
-            // The cache key is the name as written, before the directory is added, so a relative
-            // name and its full path are cached separately.
+            // A name without a colon is treated as relative and resolved against the master
+            // calculation's folder before the lookup, so the cache key is always the full path.
+            if (CLC.IndexOf(':') < 0)
+                CLC = System.IO.Path.GetDirectoryName(Context.MasterCLC.FileName) + @"\" + CLC;
             if (!Context.MasterCLC.CLCs.TryGetValue(CLC.ToUpper(), out T))
-            {
-                // A name without a colon is treated as relative and resolved against the master
-                // calculation's folder.
-                if (CLC.IndexOf(':') < 0)
-                    CLC = System.IO.Path.GetDirectoryName(Context.MasterCLC.FileName) + @"\" + CLC;
                 Context.MasterCLC.CLCs[CLC.ToUpper()] = T = new TCalculation(CLC, Context.MasterCLC);
-            }
             return T.GetCompiledCLC(Context);
         }
 

@@ -79,7 +79,10 @@ namespace Ralnotec
           if (StyleName == "")
             Style = new TStyle(LoadContext, LoadContext.Calculation.UserStyles);
           else if (StyleName == TUserStyles.DefaultStyleName)
-            Style = LoadContext.Calculation.UserStyles.DefaultStyle;
+          {
+            Style = LoadContext.Calculation.UserStyles.DefaultStyle.Clone();
+            StyleName = "";
+          }
           else
             Style = LoadContext.Calculation.UserStyles[StyleName];
 

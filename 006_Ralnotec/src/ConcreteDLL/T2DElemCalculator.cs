@@ -588,9 +588,8 @@ namespace Ralnotec.ConcreteDLL
 
 		public void SetUserValueOfAngleOfConcStrut4Surf(double desAddDataID, eEP_SurfaceType surf, double angle)
 		{
-			// Unlike the other members, the angle is passed through without a degree-to-radian
-			// conversion, and the result code is ignored.
-			Calculator.SetConcreteStrutAngleForSurface(Convert.ToInt32(desAddDataID), surf, angle);
+			// The toolbox call returns no result code.
+			Calculator.SetConcreteStrutAngleForSurface(Convert.ToInt32(desAddDataID), surf, angle * Math.PI / 180.0);
 		}
 	}
 }

@@ -223,7 +223,8 @@ namespace Ralnotec.ConcreteDLL.CsCreator
             {
                 try
                 {
-                    var moveIn = new XEP_MoveCseInWrapper();
+                    m_cseCreator.SetCSEId((int)input.CsID);
+                    var moveIn = new XEP_MoveCseInWrapper { MoveType = input.MoveType };
 
                     var moveOut = new XEP_MoveCseOutWrapper();
                     moveOut.Convert(m_cseCreator.MoveCseData(moveIn.Convert()));

@@ -25,6 +25,6 @@ namespace Ralnotec.ConcreteDLL.CsCreator {
       set;
     }
 
-    internal XEP_cssMoveType_IDLWrapper MoveType { get; private set; }
+    internal XEP_cssMoveType_IDLWrapper MoveType { get; set; }
   }
 }

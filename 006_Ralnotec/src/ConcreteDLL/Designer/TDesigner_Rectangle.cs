@@ -244,8 +244,8 @@ namespace Ralnotec.ConcreteDLL.Designer
 
                 }
                 // x equal to -999 is the no-root marker from GetHeigthCompressionZone and is
-                // routed to the doubly reinforced formulas. The later check for x below xbal2
-                // overrides all of them with zero.
+                // routed to the doubly reinforced formulas, which the later check for x below
+                // xbal2 leaves in place.
                 if ((x <= xbal2 && x <= xbal1)|| x==-999)
                 {
                     if (mEd >= 0)
@@ -261,7 +261,7 @@ namespace Ralnotec.ConcreteDLL.Designer
                         Tension_up = true;
                     }
                 }
-                if (x<xbal2)   { Asreq_lo = 0;Asreq_up = 0;  }
+                if (x<xbal2 && x!=-999)   { Asreq_lo = 0;Asreq_up = 0;  }
             }
             else
             {
