@@ -130,11 +130,7 @@ namespace Tests
             try
             {
                 foreach (string Name in new[] { "Main.clc", "Sub.clc" })
-                    using (var BW = new BinaryWriter(File.Create(Path.Combine(Dir, Name))))
-                    {
-                        BW.Write(170005);
-                        Master.ParentCalc.SaveToStream(BW, new TSaveContext(eExternCLCReferenceType.Embedded));
-                    }
+                    File.WriteAllBytes(Path.Combine(Dir, Name), Convert.FromBase64String(Master.ParentCalc.SaveToString()));
                 var Code = new TCompiledClass { Context = new TCompiledContext(new TMasterCLC(Path.Combine(Dir, "Main.clc"))) };
                 Assert.NotNull(Code.LoadExternCLC("Sub.clc"));
                 File.Delete(Path.Combine(Dir, "Sub.clc"));

@@ -144,35 +144,35 @@ namespace CalcExe
                     Program.ExceptionAdd(Ex);
                 }
 
-                    {   // clear members that are not used at all...
-                        // Maps each referenced member key to the keys of the members that
-                        // reference it.
-                        var membersReferenced = new Dictionary<string, List<string>>();
-                        foreach (TMember M in Members.Values)
+                {   // clear members that are not used at all...
+                    // Maps each referenced member key to the keys of the members that
+                    // reference it.
+                    var membersReferenced = new Dictionary<string, List<string>>();
+                    foreach (TMember M in Members.Values)
+                    {
+                        foreach (string MR in M.GetReferencedMembers())
                         {
-                            foreach (string MR in M.GetReferencedMembers())
-                            {
-                                if (!membersReferenced.ContainsKey(MR)) membersReferenced[MR] = new List<string>();
-                                membersReferenced[MR].Add(M.Key);
-                            }
-                        }
-
-
-                        var MembersToClean = new List<string>();
-                        // Only Member2D members that are not swapped, have no users and are
-                        // referenced by no other member are dropped.
-                        foreach (TMember M in Members.Values.Where(M => !M.IsSwappedOnDisk && M.UsageCount == 0 && !membersReferenced.ContainsKey(M.Key) && M.MemberType == eMemberType.Member2D))
-                        {
-                            M.ClearMember();
-                            MembersToClean.Add(M.Key);
-                        }
-                        // Removal happens after enumeration so that Members is not modified while
-                        // it is being iterated.
-                        foreach (var Key in MembersToClean)
-                        {
-                            TMember M; Members.TryRemove(Key, out M);
+                            if (!membersReferenced.ContainsKey(MR)) membersReferenced[MR] = new List<string>();
+                            membersReferenced[MR].Add(M.Key);
                         }
                     }
+
+
+                    var MembersToClean = new List<string>();
+                    // Only Member2D members that are not swapped, have no users and are
+                    // referenced by no other member are dropped.
+                    foreach (TMember M in Members.Values.Where(M => !M.IsSwappedOnDisk && M.UsageCount == 0 && !membersReferenced.ContainsKey(M.Key) && M.MemberType == eMemberType.Member2D))
+                    {
+                        M.ClearMember();
+                        MembersToClean.Add(M.Key);
+                    }
+                    // Removal happens after enumeration so that Members is not modified while
+                    // it is being iterated.
+                    foreach (var Key in MembersToClean)
+                    {
+                        TMember M; Members.TryRemove(Key, out M);
+                    }
+                }
 
 
 
