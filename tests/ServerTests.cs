@@ -10,6 +10,10 @@ using System.Threading;
 using Ralnotec;
 using Xunit;
 
+// Each server writes its error report on exit under a name that holds the second only, so two
+// servers ending in the same second share one file: test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
