@@ -22,6 +22,10 @@ namespace Tests
         public WindowTests(CalcExeServer _Server)
         {
             Server = _Server;
+            // Under Mono each new control puts the WinForms synchronization context on its thread. The server
+            // window makes its session controls on thread-pool threads, and asynchronous work that later runs
+            // there (the SOAP tests' HTTP calls) would be posted to a message loop that nothing runs.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         /// <summary>
